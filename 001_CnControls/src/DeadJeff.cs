@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DeadJeff : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

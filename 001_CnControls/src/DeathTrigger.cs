@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DeathTrigger : MonoBehaviour {
+
+
+	void Start () {
+	
+	}
+
+    void OnTriggerEnter(Collider c)
+    {
+        if(c.transform.tag == "Player")
+        {
+            c.gameObject.GetComponent<Player>().Die(PhotonNetwork.player);
+        }
+    }
+}

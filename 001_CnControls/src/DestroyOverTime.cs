@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections;
+
+public class DestroyOverTime : Photon.MonoBehaviour {
+
+    public float seconds;
+
+	void Start () {
+        StartCoroutine(X());
+	}
+
+    IEnumerator X()
+    {
+        yield return new WaitForSeconds(seconds);
+        PhotonNetwork.Destroy(gameObject);
+    }
+
+    [PunRPC]
+    void V(int v)
+    {
+        GameObject f = PhotonView.Find(v).GetComponent<PhotonView>().gameObject;
+        Object.Destroy(f);
+    }
+}

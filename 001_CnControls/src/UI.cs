@@ -1,0 +1,135 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SocialPlatforms;
+
+public class UI : Photon.MonoBehaviour, UnityEngine.EventSystems.IEventSystemHandler {
+
+    public CnControls.Touchpad TouchP;
+	public Button AttackButton, BlockButton, SpecialButton, RunBttn;
+    [HideInInspector]
+    public BarScript bar;
+    [HideInInspector]
+    public Player p;
+    RoomManager rm;
+    public PhotonView pv;
+    public Slider slider;
+    public InputField chatField;
+    public Transform Chat, Feed, NamePanel;
+    public Image redScreen, blk;
+    public Text NewPlayerText, ScoreText, SoulsTxt, SpiritsTxt, Souls2, Spirits2;
+	public GameObject RegularScreen, PauseScreen, JoystickScreen, JeffSpecialScreen, EndScreen, KillPoint, Reward;
+    public Image[] HealthIMGS, DMGIMGS, DEFIMGS;
+  
+    /// <summary>
+    /// Uses the inspector bar when one is assigned, else finds one in the scene. blk is switched on
+    /// and faded to clear almost at once, so later fades start from transparent.
+    /// </summary>
+    private void Awake()
+    {
+        if (bar == null)
+        {
+            bar = FindObjectOfType<BarScript>();
+        }
+        rm = FindObjectOfType<RoomManager>();
+
+        blk.gameObject.SetActive(true);
+        blk.CrossFadeAlpha(0, 0.01f, false);
+    }
+
+    /// <summary>
+    /// Runs on every client, since CC targets All. Empty messages are dropped, and each client
+    /// clears its own input field.
+    /// </summary>
+    [PunRPC]
+    void ChatSend(string msg, string nm)
+    {
+        if (!string.IsNullOrEmpty(msg))
+        {
+            GameObject G = PhotonNetwork.Instantiate("ChatText", Chat.position, Quaternion.identity, 0);
+            G.transform.SetParent(Chat);
+            G.transform.localScale = new Vector3(1,1,1);
+            G.GetComponent<Text>().text = nm + ":" + msg;
+            chatField.text = string.Empty;
+        }
+    }
+
+    public void UpdateCurrency()
+    {
+        SoulsTxt.text = SIS.DBManager.GetFunds("Souls").ToString();
+        SpiritsTxt.text = SIS.DBManager.GetFunds("Spirits").ToString();
+        Souls2.text = SIS.DBManager.GetFunds("Souls").ToString();
+        Spirits2.text = SIS.DBManager.GetFunds("Spirits").ToString();
+    }
+
+    /// <summary>
+    /// Each icon group is shown only while its RoomManager flag is set; call again after a flag
+    /// changes.
+    /// </summary>
+    public void PWR()
+    {
+        if (rm.hasDEF)
+        {
+            foreach(Image img in DEFIMGS)
+            { img.gameObject.SetActive(true); }
+        }
+        else
+        {
+            foreach(Image img in DEFIMGS)
+            { img.gameObject.SetActive(false); }
+        }
+        if (rm.hasDMG)
+        {
+            foreach (Image img in DMGIMGS)
+            { img.gameObject.SetActive(true); }
+        }
+        else
+        {
+            foreach (Image img in DMGIMGS)
+            { img.gameObject.SetActive(false); }
+
+        }
+        if (rm.hasHEALTH)
+        {
+            foreach (Image img in HealthIMGS)
+            { img.gameObject.SetActive(true); }
+        }
+        else
+        {
+            foreach (Image img in HealthIMGS)
+            { img.gameObject.SetActive(false); }
+        }
+    }
+
+    public void Run(UnityEngine.EventSystems.BaseEventData b)
+    {
+        p.Running = true; JoystickScreen.SetActive(false);
+    }
+
+    public void NotRun(UnityEngine.EventSystems.BaseEventData b)
+    {
+        p.Running = false; JoystickScreen.SetActive(true);
+    }
+
+    public void CC(string msg)
+    {
+        photonView.RPC("ChatSend", PhotonTargets.All, msg, PhotonNetwork.playerName);
+    }
+
+    /// <summary>
+    /// Flash: the overlay jumps to full alpha, then fades out over one second.
+    /// </summary>
+    public void Fade()
+    {
+        redScreen.CrossFadeAlpha(1, 0.01f, false);
+        redScreen.CrossFadeAlpha(0, 1, false);
+    }
+
+    /// <summary>
+    /// Unity also calls a method named Reset on a MonoBehaviour when the component is reset in the
+    /// editor.
+    /// </summary>
+    public void Reset()
+    {
+        redScreen.CrossFadeAlpha(0, 0.01f, false);
+    }
+}
