@@ -19,6 +19,7 @@ public class Beads : Photon.MonoBehaviour {
     {
 	    if (photonView.isMine)
         {
+            photonView.RPC("LoadBeads", PhotonTargets.AllBuffered, ZPlayerPrefs.GetInt(ZPlayerPrefs.GetString("Character") + "Level"));
         }
 	}
 

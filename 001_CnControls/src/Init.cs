@@ -1,5 +1,6 @@
 using UnityEngine;
 using AdColony;
+using SIS;
 
 public class Init : MonoBehaviour
 {
@@ -42,6 +43,8 @@ public class Init : MonoBehaviour
         Vungle.init("YOUR_VUNGLE_APP_ID", string.Empty, string.Empty);
 
         ZPlayerPrefs.Initialize("YOUR_PREFS_KEY", "YOUR_PREFS_KEY");
+
+        Experience.Instance.Init();
 
     }
 

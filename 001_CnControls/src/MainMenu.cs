@@ -3,5 +3,5 @@ using UnityEngine;
 /// <summary>
 /// Has no members, so adding it to an object changes nothing.
 /// </summary>
-public class MainMenu : MonoBehaviour {
+public partial class MainMenu : MonoBehaviour {
 }

@@ -186,7 +186,7 @@ public class Player : Photon.MonoBehaviour {
         photonView.RPC("PlaySound", PhotonTargets.All, new object[] { 2f, Random.Range(.5f, 1) });
     }
 
-    public void A(string cc) {
+    public void EquipItem(string cc) {
         if (photonView.isMine) {
             switch (cc) {
                 case "Slender":
@@ -306,6 +306,11 @@ public class Player : Photon.MonoBehaviour {
                 }
             }
         }
+    }
+
+    [PunRPC]
+    private void PlayTriggerAnimation(int hash) {
+        GetComponent<Animator>().SetTrigger(hash);
     }
 
     [PunRPC]

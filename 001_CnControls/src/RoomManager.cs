@@ -89,6 +89,10 @@ public class RoomManager : Photon.MonoBehaviour {
 		Joystick.SetActive (true);
 		ui.RegularScreen.SetActive (true);
 
+		if (t == 1) {
+			PhotonNetwork.player.SetCustomProperties (new ExitGames.Client.Photon.Hashtable { { "SlenderSpecial", 0 }, { "ShadowSpecial", 0 }, { "SonicSpecial", 0 } });
+		}
+
 		// The integer Random.Range excludes the max, so any index from 0 to Length-1 can be
 		// picked; an empty array throws.
 		Transform loc = SpawnSpots [Random.Range (0, SpawnSpots.Length)];
@@ -203,6 +207,7 @@ public class RoomManager : Photon.MonoBehaviour {
 
 		}
 
+		Experience.Instance.GainXP (KillsForLocalPlayer);
 
 		yield return new WaitForSeconds (6.0f);
 		ui.blk.CrossFadeAlpha (1.0f, 1.0f, false);

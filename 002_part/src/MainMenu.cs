@@ -8,7 +8,7 @@ using Boo.Lang;
 /// time, and each transition checks the flag of its source panel.
 /// </summary>
 [Serializable]
-public class MainMenu : MonoBehaviour
+public partial class MainMenu : MonoBehaviour
 {
 	public AudioClip sound;
 	

@@ -76,6 +76,15 @@ public class MultiplayerMenu : MonoBehaviour
 	}
 	
 	/// <summary>
+	/// Saves the chosen character's name, as Properties spells it, under "Character", where
+	/// spawning, experience and equipping read it.
+	/// </summary>
+	public virtual void ChooseCharacter(string character)
+	{
+		ZPlayerPrefs.SetString("Character", character);
+	}
+	
+	/// <summary>
 	/// Plays forwardNoise with no state check, so it can be wired to any button; a null audioSource
 	/// throws.
 	/// </summary>
