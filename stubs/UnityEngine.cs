@@ -210,7 +210,8 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public void SetParent(Transform p)
+        /// <summary>Keeps the world position and rotation unless worldPositionStays is false.</summary>
+        public void SetParent(Transform p, bool worldPositionStays = true)
         {
             var pos = position;
             var rot = rotation;
@@ -218,8 +219,11 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = p;
             p?.children.Add(this);
-            position = pos;
-            rotation = rot;
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+            }
             if (!was && gameObject.activeInHierarchy) Engine.Activate(gameObject);
             else if (was && !gameObject.activeInHierarchy) Engine.Deactivate(gameObject);
         }
