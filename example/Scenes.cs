@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CnControls;
@@ -14,6 +15,11 @@ public static class Scenes
 {
     public const string Intro = "Intro", MultiMenu = "MultiMenu", MainMenu = "MainMenu", Room = Properties.Woods;
     public static readonly string[] Characters = { Properties.Slenderman, Properties.Jeff, Properties.SonicEXE, Properties.ShadowEXE, Properties.KnucklesEXE, Properties.Vincent };
+    /// <summary>Each character's own defense, one below what the defense power-up gives it (Player.CheckPWRUPS).</summary>
+    public static readonly Dictionary<string, int> Defense = new Dictionary<string, int>
+    {
+        { Properties.Slenderman, 5 }, { Properties.Jeff, 2 }, { Properties.SonicEXE, 8 }, { Properties.ShadowEXE, 5 }, { Properties.KnucklesEXE, 4 }, { Properties.Vincent, 4 },
+    };
 
     /// <summary>Builds each scene as it loads, and registers the prefabs that the scripts instantiate.</summary>
     public static void Install()
@@ -63,7 +69,7 @@ public static class Scenes
     static void BuildRoom(GameObject root)
     {
         var ground = Child(root, "Ground").AddComponent<Collider>();
-        ground.center = new Vector3(0, -0.5f, 0);
+        ground.center = new Vector3(0, -1, 0);
         ground.size = new Vector3(200, 1, 200);
         Child(root, "HealthBar").AddComponent<BarScript>().content = Child(root, "HealthFill").AddComponent<Image>();
 
@@ -113,6 +119,7 @@ public static class Scenes
         player.tauntCam = Child(g, "TauntCamera", false, typeof(Camera));
         player.Special = Child(g, "Special", false).AddComponent<AudioSource>();
         player.Special.gameObject.AddComponent<SpecialSound>().time = 3;
+        player.Defense = Defense[c];
         player.damage = 15;
         player.fireRate = 0.5f;
         player.tauntTime = 3;

@@ -93,7 +93,7 @@ namespace UnityEngine
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance);
 
-        /// <summary>The nearest active collider along the ray; one that holds the origin is not hit.</summary>
+        /// <summary>The nearest active collider along the ray; one that holds the origin, on its surface too, is not hit.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
         {
             hit = default;
@@ -111,7 +111,7 @@ namespace UnityEngine
                     float v = i == 0 ? d.x : i == 1 ? d.y : d.z;
                     float lo = i == 0 ? min.x : i == 1 ? min.y : min.z;
                     float hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
-                    inside &= o > lo && o < hi;
+                    inside &= o >= lo && o <= hi;
                     if (Math.Abs(v) < 1e-9) { if (o < lo || o > hi) far = -1; continue; }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     near = Math.Max(near, Math.Min(t1, t2));

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Linq;
+using AdColony;
+using SIS;
+using UnityEngine;
+using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+using Object = UnityEngine.Object;
+
+// The engine and room stand-ins hold static state.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a fresh engine, room client and store, with the example's scenes.</summary>
+public abstract class GameTest
+{
+    protected const float Frame = 0.1f;
+    static readonly List<string> owned = new List<string>();
+
+    static GameTest() { Scenes.Install(); }
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        PhotonNetwork.Disconnect();
+        Ads.OnRequestInterstitial = null;
+        Ads.OnRequestInterstitialFailed = null;
+        Ads.OnRewardGranted = null;
+        Ads.Shown.Clear();
+        Vungle.PlayRequests.Clear();
+        Experience.LeveledUp = false;
+        GMBASE.ended = false;
+        foreach (var id in owned) DBManager.SetPurchased(id, false);
+        owned.Clear();
+    }
+
+    protected static void Own(string id)
+    {
+        owned.Add(id);
+        DBManager.SetPurchased(id, true);
+    }
+
+    protected static void Step(int frames = 1)
+    {
+        for (int i = 0; i < frames; i++) Engine.Step(Frame);
+    }
+
+    /// <summary>Steps a little past the given game time.</summary>
+    protected static void Run(float seconds) => Step((int)(seconds / Frame) + 2);
+
+    protected static T Find<T>() => Object.FindObjectOfType<T>();
+
+    /// <summary>The room scene, joined as its master, with the character spawned and started.</summary>
+    protected static Player Enter(string character)
+    {
+        ZPlayerPrefs.SetString("Character", character);
+        Engine.LoadScene(Scenes.Room);
+        PhotonNetwork.JoinOrCreateRoom("Test");
+        Step(2);
+        return Mine();
+    }
+
+    protected static Player Mine() => Object.FindObjectsOfType<Player>().FirstOrDefault(p => p.photonView.isMine);
+
+    /// <summary>A second player, whose character stands at the given place.</summary>
+    protected static PhotonPlayer Rival(Vector3 at, string character = Properties.ShadowEXE)
+    {
+        var rival = PhotonNetwork.AddPlayer("Rival");
+        PhotonNetwork.InstantiateFor(rival, character, at, Quaternion.identity);
+        rival.SetCustomProperties(new Hashtable { { "Kills", 0 }, { "Deaths", 0 }, { "SlenderSpecial", 0 }, { "ShadowSpecial", 0 }, { "SonicSpecial", 0 } });
+        return rival;
+    }
+
+    /// <summary>A punch that arrives from another player's client.</summary>
+    protected static void Hit(Player target, float damage, PhotonPlayer from) =>
+        target.photonView.RPC("RecieveDamage", PhotonTargets.All, damage, from);
+
+    protected static bool Sent(string method, object target = null) =>
+        PhotonNetwork.Sent.Any(s => s.method == method && (target == null || Equals(s.target, target)));
+}
