@@ -81,7 +81,7 @@ public class JobTests : GameTest
     {
         Engine.LoadScene(Scenes.Intro);
         Step();
-        Assert.NotNull(Experience.instance);
+        Assert.True(Experience.instance != null);
 
         Ads.RequestInterstitialAd("zone", new AdOptions());
         Assert.Equal(false, Vungle.PlayRequests.Single()["incentivized"]);
