@@ -49,10 +49,9 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v;
-        /// <summary>A trigger stays set, and reads as true through GetBool, until reset; nothing here consumes it.</summary>
+        /// <summary>A trigger stays set, and reads as true through GetBool; nothing here consumes it.</summary>
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => parameters[id] = true;
-        public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
     }
 
     public class Renderer : Component

@@ -208,7 +208,7 @@ namespace UnityEngine
             set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         /// <summary>Keeps the world position and rotation unless worldPositionStays is false.</summary>
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -477,7 +477,6 @@ namespace UnityEngine
         public static float Abs(float v) => Math.Abs(v);
         public static float Sign(float v) => v >= 0 ? 1 : -1;
         public static int FloorToInt(float v) => (int)Math.Floor(v);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
     [AttributeUsage(AttributeTargets.Field)]

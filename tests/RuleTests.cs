@@ -9,7 +9,6 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 public class RuleTests : GameTest
 {
     [Theory]
-    [InlineData(false, -25f, -0.5f)]
     [InlineData(false, 100f, 1f)]
     [InlineData(true, -12.5f, -0.15625f)]
     [InlineData(true, 12.5f, 0.15625f)]

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no members, so adding it to an object changes nothing.
+/// This part has no members; the menu's members are in 002_part/src/MainMenu.cs.
 /// </summary>
 public partial class MainMenu : MonoBehaviour {
 }
