@@ -11,9 +11,8 @@ namespace CnControls
 		public float AxisMultiplier;
 
 		public RectTransform RectTransform { get; private set; }
-		public int LastFingerId { get; set; }
-
 		private VirtualAxis virtualAxis;
+		private int lastFingerId;
 
 		private void Awake ()
 		{
@@ -23,7 +22,7 @@ namespace CnControls
 		private void OnEnable ()
 		{
 			virtualAxis = virtualAxis ?? new VirtualAxis (AxisName);
-			LastFingerId = -1;
+			lastFingerId = -1;
 			CnInputManager.RegisterVirtualAxis (virtualAxis);
 		}
 
@@ -35,15 +34,15 @@ namespace CnControls
 		public void Press (Vector2 screenPoint, Camera eventCamera, int pointerId)
 		{
 			virtualAxis.Value = AxisMultiplier;
-			LastFingerId = pointerId;
+			lastFingerId = pointerId;
 		}
 
 		public void TryRelease (int pointerId)
 		{
-			if (LastFingerId == pointerId)
+			if (lastFingerId == pointerId)
 			{
 				virtualAxis.Value = 0f;
-				LastFingerId = -1;
+				lastFingerId = -1;
 			}
 		}
 	}
