@@ -48,6 +48,8 @@ public static class Program
         Say($"Jeff XP {bars.JeffXPText.text} (bar {bars.JeffBar.content.fillAmount:0.00}), clan Scorpion {bars.ScorpionClan.activeSelf}");
         menu.FowardSound();
         Say("played " + menu.audioSource.playedClips.Last().name);
+        menu.FreeSouls();
+        Say($"free Souls: no ad filled, Vungle asked {Vungle.PlayRequests.Count} time(s), Souls {DBManager.GetFunds("Souls")}");
         menu.GoToMainMenu();
         Step();
         Say("scene " + Engine.Scene);
@@ -67,14 +69,15 @@ public static class Program
         Say("scene " + Engine.Scene);
 
         Title("Room");
-        Engine.LoadScene(Scenes.Room);
         PhotonNetwork.playerName = "Wolf";
-        PhotonNetwork.JoinOrCreateRoom("Arena");
+        Object.FindObjectOfType<MultiplayerMenu>().GoToArena(Properties.Woods);
+        Step();
         Step();
         var ui = Object.FindObjectOfType<UI>();
+        Say($"scene {Engine.Scene}, connected {PhotonNetwork.connected} as version {PhotonNetwork.gameVersion}");
         Say($"power-ups left: health {DBManager.GetPlayerData("health").AsInt}, defense {DBManager.GetPlayerData("defense").AsInt}, dmg {DBManager.GetPlayerData("dmg").AsInt}; icons shown {ui.HealthIMGS[0].gameObject.activeSelf}/{ui.DEFIMGS[0].gameObject.activeSelf}/{ui.DMGIMGS[0].gameObject.activeSelf}; Souls {ui.SoulsTxt.text} Spirits {ui.SpiritsTxt.text}");
-        Step();
-        var me = Mine();
+        var me = Spawned();
+        Say($"no room to join, so made one: master {PhotonNetwork.isMasterClient}, players {PhotonNetwork.room.playerCount}");
         Say($"spawned {me.name}: health {me.health}, damage {me.damage}, defense {me.Defense}, sensitivity {PlayerPrefs.GetFloat("Sensitivity")}, {Kills()}, joined notice \"{ui.NewPlayerText.text}\"");
 
         // The other player's client joins, spawns its character in front of us and tells the room.
@@ -98,11 +101,11 @@ public static class Program
         Say($"ran 0.5 s: at {me.transform.position}");
 
         var pad = Object.FindObjectOfType<Touchpad>();
-        pad.OnDrag(new PointerEventData { delta = new Vector2(20, 0) });
-        Run(0.5f);
-        Say($"touchpad drag: yaw {me.transform.eulerAngles.y:0.0}");
-        pad.OnDrag(new PointerEventData { delta = new Vector2(-20, 0) });
-        Run(0.5f);
+        Drag(pad, 20, 5);
+        Say($"touchpad drag of 20 in each of 5 frames: yaw {me.transform.eulerAngles.y:0.0}");
+        Step();
+        Say($"finger held still for a frame: yaw {me.transform.eulerAngles.y:0.0}");
+        Drag(pad, -20, 5);
         pad.OnPointerUp(new PointerEventData());
         Say($"dragged back: yaw {me.transform.eulerAngles.y:0.0}");
         ui.slider.value = 12;
@@ -113,26 +116,19 @@ public static class Program
         Say($"jump on the ground: velocity y {vy} -> {me.GetComponent<Rigidbody>().velocity.y}");
 
         int sent = PhotonNetwork.Sent.Count;
-        ui.AttackButton.onClick.Invoke();
-        Step();
-        ui.AttackButton.onClick.Invoke();
+        Tap(ui.AttackButton);
         var hit = PhotonNetwork.Sent.Skip(sent).FirstOrDefault(s => s.method == "RecieveDamage");
         Say($"punch: Punching {me.GetComponent<Animator>().GetBool("Punching")}, hit {hit.view?.name} for {hit.args?[0]}, sound {me.GetComponent<AudioSource>().playedClips.Last().name}");
 
-        ui.BlockButton.onClick.Invoke();
+        Click(ui.BlockButton);
         Say($"block: blocking {me.Blocking}, attack button {ui.AttackButton.interactable}");
         float before = me.health;
         FromRival(me, 15);
         Say($"blocked hit: health {before} -> {me.health}");
-        ui.BlockButton.onClick.Invoke();
+        Click(ui.BlockButton);
         before = me.health;
         FromRival(me, 15);
         Say($"hit: health {before} -> {me.health}, bar {ui.bar.content.fillAmount:0.00}, red flash fades to {ui.redScreen.alpha}");
-
-        ui.SpecialButton.onClick.Invoke();
-        Say($"special: Jeff screen {ui.JeffSpecialScreen.activeSelf}, controls shown {ui.RegularScreen.activeSelf}, Special set {PhotonNetwork.player.customProperties.ContainsKey("Special")}");
-        Run(36);
-        Say($"36 s later: Jeff screen {ui.JeffSpecialScreen.activeSelf}, controls shown {ui.RegularScreen.activeSelf}, Special set {PhotonNetwork.player.customProperties.ContainsKey("Special")}");
 
         ui.CC("gg");
         ui.CC("");
@@ -147,11 +143,22 @@ public static class Program
         Run(3.5f);
         me = Mine();
         Say($"respawned {me.name}: health {me.health}, {Kills()}");
+        sent = PhotonNetwork.Sent.Count;
+        Tap(ui.AttackButton);
+        Say($"punch after the respawn: {PhotonNetwork.Sent.Skip(sent).Count(s => s.method == "RecieveDamage")} hit(s) sent");
 
-        // The other client reports that we killed it.
-        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Kills", 1 } });
-        me.photonView.RPC("AddScoreText", PhotonNetwork.player);
-        Say($"kill: score {ui.ScoreText.text}, kill point {ui.KillPoint.activeSelf}");
+        // The other client reports each time that we killed it.
+        for (int kills = 1; kills <= 3; kills++)
+        {
+            PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Kills", kills } });
+            me.photonView.RPC("AddScoreText", PhotonNetwork.player);
+            Say($"kill: score {ui.ScoreText.text}, kill point {ui.KillPoint.activeSelf}, special button shown {ui.SpecialButton.gameObject.activeInHierarchy}");
+        }
+
+        Click(ui.SpecialButton);
+        Say($"special: Jeff screen {ui.JeffSpecialScreen.activeSelf}, controls shown {ui.RegularScreen.activeSelf}, Special set {PhotonNetwork.player.customProperties.ContainsKey("Special")}");
+        Run(36);
+        Say($"36 s later: Jeff screen {ui.JeffSpecialScreen.activeSelf}, controls shown {ui.RegularScreen.activeSelf}, Special set {PhotonNetwork.player.customProperties.ContainsKey("Special")}, special button shown {ui.SpecialButton.gameObject.activeInHierarchy}");
 
         Title("Round end");
         waited = 0;
@@ -168,9 +175,47 @@ public static class Program
         Step();
         var levelUp = Object.FindObjectOfType<LeveledUpScreens>();
         Say($"level 2 screen {levelUp.Level2Screen.activeSelf}: Spirits {DBManager.GetFunds("Spirits")}, Souls {DBManager.GetFunds("Souls")}");
+
+        Title("Second round");
+        Object.FindObjectOfType<MultiplayerMenu>().GoToArena(Properties.City);
+        me = Spawned();
+        Say($"scene {Engine.Scene}: connected afresh {PhotonNetwork.connected}, master {PhotonNetwork.isMasterClient}, players {PhotonNetwork.room.playerCount}, spawned {me.name}");
+        Object.FindObjectOfType<RoomManager>().Leave();
+        Say($"left from the pause menu: connected {PhotonNetwork.connected}");
+        waited = RunUntilScene(Scenes.MultiMenu);
+        Say($"scene {Engine.Scene} after {waited:0.0} s");
     }
 
-    static Player Mine() => Object.FindObjectsOfType<Player>().First(p => p.photonView.isMine);
+    static Player Mine() => Object.FindObjectsOfType<Player>().FirstOrDefault(p => p.photonView.isMine);
+
+    /// <summary>Steps until the game has joined a room and its character has started.</summary>
+    static Player Spawned()
+    {
+        while (Mine() == null) Step();
+        Step();
+        return Mine();
+    }
+
+    /// <summary>A touch on the button, as the engine hands it on.</summary>
+    static void Click(Button button) => button.OnPointerClick(new PointerEventData());
+
+    /// <summary>Two taps a frame apart: the first after a pause only primes the fire rate.</summary>
+    static void Tap(Button button)
+    {
+        Click(button);
+        Step();
+        Click(button);
+    }
+
+    /// <summary>The finger moves by dx in each of the frames.</summary>
+    static void Drag(Touchpad pad, float dx, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            pad.OnDrag(new PointerEventData { delta = new Vector2(dx, 0) });
+            Step();
+        }
+    }
 
     static string Kills() => $"Kills {PhotonNetwork.player.customProperties["Kills"]} Deaths {PhotonNetwork.player.customProperties["Deaths"]}";
 

@@ -68,7 +68,6 @@ public class Room
 {
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     internal PhotonPlayer master;
-    public string name;
     public readonly ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
     public int playerCount => players.Count;
 
@@ -136,10 +135,24 @@ public static class PhotonNetwork
     public static bool isMasterClient => room != null && room.master == local;
     public static double time => Time.time;
 
-    /// <summary>Joins the room (made when there is none) as its master client; OnJoinedRoom is sent in the next frame.</summary>
-    public static void JoinOrCreateRoom(string roomName)
+    public static bool connected { get; private set; }
+    public static string gameVersion { get; private set; }
+
+    /// <summary>Connects to the server; OnJoinedLobby is sent in the next frame.</summary>
+    public static void ConnectUsingSettings(string gameVersion)
     {
-        room = new Room { name = roomName };
+        connected = true;
+        PhotonNetwork.gameVersion = gameVersion;
+        Engine.Post(() => Engine.Broadcast("OnJoinedLobby"));
+    }
+
+    /// <summary>No other client here has opened a room, so the join fails in the next frame.</summary>
+    public static void JoinRandomRoom() => Engine.Post(() => Engine.Broadcast("OnPhotonRandomJoinFailed"));
+
+    /// <summary>Makes a room with this client as its master; OnJoinedRoom is sent in the next frame.</summary>
+    public static void CreateRoom(string roomName)
+    {
+        room = new Room();
         room.players.Add(local);
         room.master = local;
         Engine.Post(() => Engine.Broadcast("OnJoinedRoom"));
@@ -165,10 +178,17 @@ public static class PhotonNetwork
         Engine.Broadcast("OnLeftRoom");
     }
 
-    /// <summary>Leaves without callbacks and forgets all that was sent: a fresh client.</summary>
+    /// <summary>Out of the room and not connected, with no callback.</summary>
     public static void Disconnect()
     {
         room = null;
+        connected = false;
+    }
+
+    /// <summary>The host's call: a fresh client, disconnected, that has sent nothing.</summary>
+    public static void NewClient()
+    {
+        Disconnect();
         local = new PhotonPlayer(1, "Player");
         Sent.Clear();
     }

@@ -147,14 +147,15 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        /// <summary>As in the engine, a listener whose target object was destroyed is not called.</summary>
+        public void Invoke() { foreach (var l in listeners.ToArray()) if (!(l.Target is Object o && o.destroyed)) l(); }
     }
 
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
+        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) if (!(l.Target is Object o && o.destroyed)) l(arg); }
     }
 }
 
@@ -215,6 +216,12 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public UnityEvent onClick = new UnityEvent();
+
+        /// <summary>A touch's click: only a shown, enabled and interactable button acts.</summary>
+        public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
+        {
+            if (gameObject.activeInHierarchy && enabled && interactable) onClick.Invoke();
+        }
     }
 
     public class Slider : Behaviour

@@ -250,30 +250,31 @@ namespace UnityEngine
         /// <summary>Called with the scene's name when a scene loads, so the host can build it.</summary>
         public static event Action<string> SceneLoaded;
 
-        /// <summary>One frame: Start, posted work, FixedUpdate, Update, coroutines, then destroys and a scene load.</summary>
+        /// <summary>One frame: Start, posted work, FixedUpdate, Update, coroutines, LateUpdate, then destroys and a scene load.</summary>
         public static void Step(float deltaTime)
         {
             frame++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.timeSinceLevelLoad += deltaTime;
-            foreach (var m in Behaviours())
-                if (!m.started && Runs(m)) { m.started = true; Call(m, "Start"); }
             var work = posted.ToArray();
             posted.Clear();
+            foreach (var m in Behaviours())
+                if (!m.started && Runs(m)) { m.started = true; Call(m, "Start"); }
             foreach (var a in work) a();
             foreach (var m in Behaviours()) if (m.started && Runs(m)) Call(m, "FixedUpdate");
             foreach (var m in Behaviours()) if (m.started && Runs(m)) Call(m, "Update");
             foreach (var co in coroutines.ToArray())
                 if (!co.done && co.frame < frame && Time.time >= co.resumeAt) Advance(co);
             coroutines.RemoveAll(c => c.done);
+            foreach (var m in Behaviours()) if (m.started && Runs(m)) Call(m, "LateUpdate");
             keys.Clear();
             foreach (var o in destroyQueue.ToArray()) DestroyNow(o);
             destroyQueue.Clear();
             if (pendingScene != null) LoadScene(pendingScene);
         }
 
-        /// <summary>Runs the action in the next Step, after Start and before FixedUpdate.</summary>
+        /// <summary>Runs the action in the next Step, after Start and before FixedUpdate; one posted during a Step waits for the one after.</summary>
         public static void Post(Action action) => posted.Add(action);
 
         public static void PressKey(KeyCode key) => keys.Add(key);

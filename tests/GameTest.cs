@@ -21,7 +21,7 @@ public abstract class GameTest
     protected GameTest()
     {
         Engine.Reset();
-        PhotonNetwork.Disconnect();
+        PhotonNetwork.NewClient();
         Ads.OnRequestInterstitial = null;
         Ads.OnRequestInterstitialFailed = null;
         Ads.OnRewardGranted = null;
@@ -49,14 +49,23 @@ public abstract class GameTest
 
     protected static T Find<T>() => Object.FindObjectOfType<T>();
 
-    /// <summary>The room scene, joined as its master, with the character spawned and started.</summary>
-    protected static Player Enter(string character)
+    /// <summary>The arena entered from the multiplayer menu, its room made as master, with the character spawned and started.</summary>
+    protected static Player Enter(string character, string arena = Scenes.Room)
     {
         ZPlayerPrefs.SetString("Character", character);
-        Engine.LoadScene(Scenes.Room);
-        PhotonNetwork.JoinOrCreateRoom("Test");
-        Step(2);
+        Engine.LoadScene(Scenes.MultiMenu);
+        Find<MultiplayerMenu>().GoToArena(arena);
+        Step(6);
         return Mine();
+    }
+
+    /// <summary>A touch's click on the button.</summary>
+    protected static void Click(UnityEngine.UI.Button button) => button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+
+    /// <summary>Three kills in this life, each reported by the killed player's client: the special is earned.</summary>
+    protected static void EarnSpecial(Player me)
+    {
+        for (int i = 0; i < 3; i++) me.photonView.RPC("AddScoreText", PhotonNetwork.player);
     }
 
     protected static Player Mine() => Object.FindObjectsOfType<Player>().FirstOrDefault(p => p.photonView.isMine);

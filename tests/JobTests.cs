@@ -70,20 +70,21 @@ public class JobTests : GameTest
         Step();
         Assert.Equal(Scenes.MainMenu, Engine.Scene);
 
-        Engine.LoadScene(Scenes.Room);
-        PhotonNetwork.JoinOrCreateRoom("Test");
-        Step(2);
+        Engine.LoadScene(Scenes.MultiMenu);
+        Find<MultiplayerMenu>().GoToArena(Scenes.Room);
+        Step(6);
         Assert.Equal(Properties.Vincent, Mine().name);
     }
 
     [Fact]
-    public void J04_StartUpServicesShowAdsFallBackToVungleAndPayRewards()
+    public void J04_J29_FreeSoulsFallBackToVungleAndFilledAdsShowAndPay()
     {
         Engine.LoadScene(Scenes.Intro);
         Step();
         Assert.True(Experience.instance != null);
 
-        Ads.RequestInterstitialAd("zone", new AdOptions());
+        Engine.LoadScene(Scenes.MultiMenu);
+        Find<MultiplayerMenu>().FreeSouls();
         Assert.Equal(false, Vungle.PlayRequests.Single()["incentivized"]);
         var ad = new InterstitialAd();
         Ads.OnRequestInterstitial(ad);
@@ -211,6 +212,18 @@ public class JobTests : GameTest
         Assert.Equal("Wolf", Find<UI>().NewPlayerText.text);
         Run(6);
         Assert.False(rm.JoinedPanel.activeSelf);
+    }
+
+    [Fact]
+    public void J28_EnteringAnArenaConnectsMakesARoomAndLeavingDisconnects()
+    {
+        var me = Enter(Properties.Jeff, Properties.City);
+        Assert.Equal(Properties.City, Engine.Scene);
+        Assert.Equal(Properties.Version, PhotonNetwork.gameVersion);
+        Assert.True(PhotonNetwork.connected && PhotonNetwork.isMasterClient);
+        Assert.Same(me, Object.FindObjectOfType<Player>());
+        Find<RoomManager>().Leave();
+        Assert.False(PhotonNetwork.connected);
     }
 
     [Fact]
@@ -366,6 +379,9 @@ public class JobTests : GameTest
         pad.OnDrag(new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(0, 10) });
         Step();
         Assert.Equal(353, me.GetComponent<RotateCamera>().OriginTransform.eulerAngles.x, 2);
+        Step();
+        Assert.Equal(7, me.transform.eulerAngles.y, 2);
+        Assert.Equal(353, me.GetComponent<RotateCamera>().OriginTransform.eulerAngles.x, 2);
         Find<UI>().slider.value = 12;
         Assert.Equal(12, me.GetComponent<RotateCamera>().RotationSpeed);
         Assert.Equal(12, PlayerPrefs.GetFloat("Sensitivity"));
@@ -376,10 +392,10 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.Jeff);
         Rival(new Vector3(0, 0, 3));
-        var attack = Find<UI>().AttackButton.onClick;
-        attack.Invoke();
+        var attack = Find<UI>().AttackButton;
+        Click(attack);
         Step();
-        attack.Invoke();
+        Click(attack);
         var hit = PhotonNetwork.Sent.Single(s => s.method == "RecieveDamage");
         Assert.Equal(Properties.ShadowEXE, hit.view.name);
         Assert.Equal(new object[] { 15f, PhotonNetwork.player }, hit.args);
@@ -387,12 +403,12 @@ public class JobTests : GameTest
         Assert.True(me.selfAnim.GetBool("HittingRight") && !me.selfAnim.GetBool("HittingLeft"));
         Assert.Equal(me.SwingSound, me.GetComponent<AudioSource>().playedClips.Last());
         Run(0.5f);
-        attack.Invoke();
+        Click(attack);
         Assert.True(me.selfAnim.GetBool("HittingLeft"));
 
         me.transform.position = new Vector3(0, 0, -6);
         Run(0.5f);
-        attack.Invoke();
+        Click(attack);
         Assert.Equal(2, PhotonNetwork.Sent.Count(s => s.method == "RecieveDamage"));
     }
 
@@ -401,10 +417,10 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.Jeff);
         var ui = Find<UI>();
-        ui.BlockButton.onClick.Invoke();
+        Click(ui.BlockButton);
         Assert.True(me.Blocking && me.selfAnim.GetBool("Blocking"));
         Assert.False(ui.AttackButton.interactable || me.GetComponent<Controller>().enabled);
-        ui.BlockButton.onClick.Invoke();
+        Click(ui.BlockButton);
         Assert.False(me.Blocking);
         Assert.True(ui.AttackButton.interactable && me.GetComponent<Controller>().enabled);
     }
@@ -420,10 +436,10 @@ public class JobTests : GameTest
         Assert.Equal(0.76f, ui.bar.content.fillAmount, 4);
         Assert.True(me.GetComponent<Animator>().GetBool("Hit"));
         Assert.Equal(me.AttackSound, me.GetComponent<AudioSource>().playedClips.Last());
-        ui.BlockButton.onClick.Invoke();
+        Click(ui.BlockButton);
         Hit(me, 25, rival);
         Assert.True(me.GetComponent<Animator>().GetBool("BlockHit"));
-        ui.BlockButton.onClick.Invoke();
+        Click(ui.BlockButton);
         Hit(me, 100, rival);
         Assert.False(Find<RoomManager>().Joystick.activeSelf || ui.RegularScreen.activeSelf);
         Assert.Equal(1, PhotonNetwork.player.customProperties["Deaths"]);
@@ -433,8 +449,9 @@ public class JobTests : GameTest
     public void J20_DeathCountsTheKillLeavesABodyAndRespawns()
     {
         var me = Enter(Properties.Slenderman);
-        var rival = Rival(new Vector3(5, 0, 5));
-        Find<UI>().SpecialButton.onClick.Invoke();
+        var rival = Rival(new Vector3(0, 0, 3));
+        EarnSpecial(me);
+        Click(Find<UI>().SpecialButton);
         Assert.Equal(1, rival.customProperties["SlenderSpecial"]);
         Run(3);
         Hit(me, 200, rival);
@@ -453,13 +470,23 @@ public class JobTests : GameTest
         Assert.NotNull(Mine());
         Assert.Equal(0, PhotonNetwork.player.customProperties["Kills"]);
         Assert.Equal(1, PhotonNetwork.player.customProperties["Deaths"]);
+
+        var attack = Find<UI>().AttackButton;
+        Click(attack);
+        Step();
+        Click(attack);
+        Assert.Single(PhotonNetwork.Sent, s => s.method == "RecieveDamage" && s.view.name == Properties.ShadowEXE);
     }
 
     [Fact]
     public void J20_DeathTriggerKillsThePlayerWithoutAKiller()
     {
         var me = Enter(Properties.Jeff);
-        Find<DeathTrigger>().SendMessage("OnTriggerEnter", me.GetComponent<Collider>());
+        Rival(new Vector3(5, 0, 5));
+        var trigger = Find<DeathTrigger>();
+        trigger.SendMessage("OnTriggerEnter", Object.FindObjectsOfType<Player>().Single(p => p != me).GetComponent<Collider>());
+        Assert.Equal(0, PhotonNetwork.player.customProperties["Deaths"]);
+        trigger.SendMessage("OnTriggerEnter", me.GetComponent<Collider>());
         Assert.Equal(1, PhotonNetwork.player.customProperties["Deaths"]);
         Assert.Equal(0, PhotonNetwork.player.customProperties["Kills"]);
         Assert.False(Sent("AddScoreText"));
@@ -470,7 +497,10 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.Jeff);
         var ui = Find<UI>();
-        ui.SpecialButton.onClick.Invoke();
+        Click(ui.SpecialButton);
+        Assert.False(me.tauntCam.activeSelf);
+        EarnSpecial(me);
+        Click(ui.SpecialButton);
         Assert.True(me.tauntCam.activeSelf && !me.cam.activeSelf && !ui.RegularScreen.activeSelf && !ui.JoystickScreen.activeSelf);
         Assert.True(ui.JeffSpecialScreen.activeSelf && me.Special.gameObject.activeSelf);
         Assert.True(PhotonNetwork.player.customProperties.ContainsKey("Special"));
@@ -478,7 +508,7 @@ public class JobTests : GameTest
         Assert.Equal(100, me.health);
         Run(3);
         Assert.True(me.cam.activeSelf && ui.RegularScreen.activeSelf && ui.JoystickScreen.activeSelf);
-        Assert.True(ui.JeffSpecialScreen.activeSelf);
+        Assert.True(ui.JeffSpecialScreen.activeSelf && !ui.SpecialButton.transform.parent.gameObject.activeSelf);
         Run(32);
         Assert.False(ui.JeffSpecialScreen.activeSelf);
         Assert.False(PhotonNetwork.player.customProperties.ContainsKey("Special"));
@@ -489,7 +519,8 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.KnucklesEXE);
         var start = me.transform.localScale;
-        Find<UI>().SpecialButton.onClick.Invoke();
+        EarnSpecial(me);
+        Click(Find<UI>().SpecialButton);
         Assert.Equal(50, me.damage);
         Run(10);
         Assert.Equal(start * 2, me.transform.localScale);
@@ -503,7 +534,8 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.ShadowEXE);
         var rival = Rival(new Vector3(5, 0, 5));
-        Find<UI>().SpecialButton.onClick.Invoke();
+        EarnSpecial(me);
+        Click(Find<UI>().SpecialButton);
         Assert.Equal(1, rival.customProperties["ShadowSpecial"]);
         Run(30);
         Assert.Equal(0, rival.customProperties["ShadowSpecial"]);
@@ -525,7 +557,8 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.Vincent);
         var vincent = me.GetComponent<Vincent>();
-        Find<UI>().SpecialButton.onClick.Invoke();
+        EarnSpecial(me);
+        Click(Find<UI>().SpecialButton);
         Assert.True(Sent("VincentSpecial", PhotonTargets.AllBuffered));
         Run(2.2f);
         Assert.True(vincent.Particles.activeSelf);
@@ -541,7 +574,8 @@ public class JobTests : GameTest
         var me = Enter(Properties.SonicEXE);
         var rival = Rival(new Vector3(5, 0, 5));
         var controller = me.GetComponent<Controller>();
-        Find<UI>().SpecialButton.onClick.Invoke();
+        EarnSpecial(me);
+        Click(Find<UI>().SpecialButton);
         Assert.Equal(0.15f, controller.Speed, 4);
         Assert.Equal(0.26f, controller.RunSpeed, 4);
         Assert.Equal(1, rival.customProperties["SonicSpecial"]);

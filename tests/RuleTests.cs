@@ -27,25 +27,30 @@ public class RuleTests : GameTest
     public void J25_DpadPressesTheAxisUnderThePointerAndReleasesByPointerId()
     {
         var dpad = new GameObject("Dpad").AddComponent<Dpad>();
-        DpadAxis Axis(string name, Rect rect)
+        DpadAxis Axis(string name, float multiplier, Rect rect)
         {
             var g = new GameObject(name, typeof(RectTransform));
             g.SetActive(false);
             ((RectTransform)g.transform).rect = rect;
             var axis = g.AddComponent<DpadAxis>();
             axis.AxisName = name;
-            axis.AxisMultiplier = 1;
+            axis.AxisMultiplier = multiplier;
             g.SetActive(true);
             return axis;
         }
-        dpad.DpadAxis = new[] { Axis("Right", new Rect(20, 0, 10, 10)), Axis("Up", new Rect(0, 20, 10, 10)) };
+        var left = Axis("ArrowX", -1, new Rect(0, 0, 10, 10));
+        dpad.DpadAxis = new[] { left, Axis("ArrowX", 1, new Rect(20, 0, 10, 10)), Axis("Up", 1, new Rect(0, 20, 10, 10)) };
         dpad.OnPointerDown(new PointerEventData { position = new Vector2(25, 5), pointerId = 1 });
-        Assert.Equal(1, CnInputManager.GetAxis("Right"));
+        Assert.Equal(1, CnInputManager.GetAxis("ArrowX"));
         Assert.Equal(0, CnInputManager.GetAxis("Up"));
         dpad.OnPointerUp(new PointerEventData { pointerId = 2 });
-        Assert.Equal(1, CnInputManager.GetAxis("Right"));
+        Assert.Equal(1, CnInputManager.GetAxis("ArrowX"));
         dpad.OnPointerUp(new PointerEventData { pointerId = 1 });
-        Assert.Equal(0, CnInputManager.GetAxis("Right"));
+        Assert.Equal(0, CnInputManager.GetAxis("ArrowX"));
+        dpad.OnPointerDown(new PointerEventData { position = new Vector2(5, 5), pointerId = 1 });
+        Assert.Equal(-1, CnInputManager.GetAxis("ArrowX"));
+        left.enabled = false;
+        Assert.Equal(0, CnInputManager.GetAxis("ArrowX"));
     }
 
     [Fact]
@@ -83,7 +88,7 @@ public class RuleTests : GameTest
         var me = Enter(Properties.Jeff);
         var rival = Rival(new Vector3(5, 0, 5));
         if (specialAttacker) rival.SetCustomProperties(new Hashtable { { "Special", 1 } });
-        if (blocking) Find<UI>().BlockButton.onClick.Invoke();
+        if (blocking) Click(Find<UI>().BlockButton);
         me.Defense = defense;
         Hit(me, 20, rival);
         Assert.Equal(100 - loss, me.health);

@@ -9,7 +9,7 @@ public class DeathTrigger : MonoBehaviour {
 
     void OnTriggerEnter(Collider c)
     {
-        if(c.transform.tag == "Player")
+        if(c.transform.tag == "Player" && c.gameObject.GetComponent<Player>().photonView.isMine)
         {
             c.gameObject.GetComponent<Player>().Die(PhotonNetwork.player);
         }

@@ -20,7 +20,7 @@ public class GMDeathMatch : GMBASE
     {
         double t = 0;
 
-        if(PhotonNetwork.room.customProperties.ContainsKey("ST"))
+        if(PhotonNetwork.room != null && PhotonNetwork.room.customProperties.ContainsKey("ST"))
         {
             t = PhotonNetwork.time - (double)PhotonNetwork.room.customProperties["ST"];
         }

@@ -321,6 +321,9 @@ public class Player : Photon.MonoBehaviour {
         ui.KillPoint.SetActive(true);
         int a = ZPlayerPrefs.GetInt(c + "Kills");
         ZPlayerPrefs.SetInt(c + "Kills", a + 1);
+        if (killStreak % 3 == 0) {
+            ui.SpecialButton.transform.parent.gameObject.SetActive(true); //Each third kill of one life earns the special
+        }
     }
 
     [PunRPC]
@@ -643,7 +646,7 @@ public class Player : Photon.MonoBehaviour {
                     }
                 }
             }
-            if (props.ContainsKey("SonicSpecial")) {
+            if (props.ContainsKey("SonicSpecial") && photonView.isMine) {
                 int i = (int)player.customProperties["SonicSpecial"];
                 if (i > 0) {
                     C.Speed = speed / 2;

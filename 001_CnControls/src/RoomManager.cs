@@ -71,6 +71,16 @@ public class RoomManager : Photon.MonoBehaviour {
 
 		ui.PWR ();
 
+		PhotonNetwork.ConnectUsingSettings (Properties.Version);
+
+	}
+
+	void OnJoinedLobby(){
+		PhotonNetwork.JoinRandomRoom ();
+	}
+
+	void OnPhotonRandomJoinFailed(){
+		PhotonNetwork.CreateRoom (null);
 	}
 
 	void OnJoinedRoom(){
@@ -272,6 +282,7 @@ public class RoomManager : Photon.MonoBehaviour {
 		AdColony.Ads.RequestInterstitialAd ("YOUR_ADCOLONY_ZONE_ID", ao);
 		// The scene loads right after the ad request, without waiting for it.
 		UnityEngine.SceneManagement.SceneManager.LoadScene ("MultiMenu");
+		PhotonNetwork.Disconnect ();
 
 
 	}

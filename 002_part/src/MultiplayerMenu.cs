@@ -4,8 +4,8 @@ using Boo.Lang;
 
 
 /// <summary>
-/// Holds panel flags and objects for the multiplayer menu. Only scene loading and the two
-/// navigation sounds act on them here.
+/// Holds panel flags and objects for the multiplayer menu. Only scene loading, the free-Souls ad
+/// and the two navigation sounds act on them here.
 /// </summary>
 [Serializable]
 public class MultiplayerMenu : MonoBehaviour
@@ -73,6 +73,22 @@ public class MultiplayerMenu : MonoBehaviour
 	public virtual void GoToMainMenu()
 	{
 		Application.LoadLevel("MainMenu");
+	}
+	
+	/// <summary>
+	/// Loads the arena's scene, named as in Properties; its RoomManager joins a room.
+	/// </summary>
+	public virtual void GoToArena(string arena)
+	{
+		Application.LoadLevel(arena);
+	}
+	
+	/// <summary>
+	/// Requests a rewarded video; Init's handlers show it and pay the granted Souls.
+	/// </summary>
+	public virtual void FreeSouls()
+	{
+		AdColony.Ads.RequestInterstitialAd(Properties.SoulsV4VC, new AdColony.AdOptions());
 	}
 	
 	/// <summary>

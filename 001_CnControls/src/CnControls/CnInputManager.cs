@@ -3,29 +3,43 @@ using System.Collections.Generic;
 namespace CnControls
 {
 	/// <summary>
-	/// Virtual axes by name. Controls register theirs while enabled; an axis nobody registered reads 0.
+	/// Virtual axes by name. Controls register theirs while enabled; several may share one name, and
+	/// the name reads the sum of their values, 0 when nobody registered it.
 	/// </summary>
 	public static class CnInputManager
 	{
-		private static readonly Dictionary<string, VirtualAxis> axes = new Dictionary<string, VirtualAxis> ();
+		private static readonly Dictionary<string, List<VirtualAxis>> axes = new Dictionary<string, List<VirtualAxis>> ();
 
 		public static float GetAxis (string axisName)
 		{
-			VirtualAxis axis;
-			return axes.TryGetValue (axisName, out axis) ? axis.Value : 0f;
+			List<VirtualAxis> registered;
+			float sum = 0f;
+			if (axes.TryGetValue (axisName, out registered))
+			{
+				foreach (VirtualAxis axis in registered)
+				{
+					sum += axis.Value;
+				}
+			}
+			return sum;
 		}
 
 		public static void RegisterVirtualAxis (VirtualAxis axis)
 		{
-			axes[axis.Name] = axis;
+			List<VirtualAxis> registered;
+			if (!axes.TryGetValue (axis.Name, out registered))
+			{
+				registered = axes[axis.Name] = new List<VirtualAxis> ();
+			}
+			registered.Add (axis);
 		}
 
 		public static void UnregisterVirtualAxis (VirtualAxis axis)
 		{
-			VirtualAxis registered;
-			if (axes.TryGetValue (axis.Name, out registered) && registered == axis)
+			List<VirtualAxis> registered;
+			if (axes.TryGetValue (axis.Name, out registered))
 			{
-				axes.Remove (axis.Name);
+				registered.Remove (axis);
 			}
 		}
 	}

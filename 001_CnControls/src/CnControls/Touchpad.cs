@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 namespace CnControls
 {
 	/// <summary>
-	/// Drag area: the drag's delta drives its two axes, negated while Invert is set; letting go puts
-	/// both back to 0.
+	/// Drag area: a drag's delta drives its two axes in the frame it arrives, negated while Invert is
+	/// set; after that frame, or on letting go, both are back to 0.
 	/// </summary>
 	public class Touchpad : MonoBehaviour, IDragHandler, IPointerUpHandler
 	{
@@ -35,6 +35,12 @@ namespace CnControls
 			float sign = Invert ? -1f : 1f;
 			horizontalAxis.Value = sign * eventData.delta.x;
 			verticalAxis.Value = sign * eventData.delta.y;
+		}
+
+		private void LateUpdate ()
+		{
+			horizontalAxis.Value = 0f;
+			verticalAxis.Value = 0f;
 		}
 
 		public void OnPointerUp (PointerEventData eventData)
