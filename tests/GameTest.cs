@@ -49,12 +49,13 @@ public abstract class GameTest
 
     protected static T Find<T>() => Object.FindObjectOfType<T>();
 
-    /// <summary>The arena entered from the multiplayer menu, its room made as master, with the character spawned and started.</summary>
+    /// <summary>The character chosen and the arena entered from the multiplayer menu, its room made as master, with the character spawned and started.</summary>
     protected static Player Enter(string character, string arena = Scenes.Room)
     {
-        ZPlayerPrefs.SetString("Character", character);
         Engine.LoadScene(Scenes.MultiMenu);
-        Find<MultiplayerMenu>().GoToArena(arena);
+        var menu = Find<MultiplayerMenu>();
+        menu.ChooseCharacter(character);
+        menu.GoToArena(arena);
         Step(6);
         return Mine();
     }

@@ -65,15 +65,11 @@ public class JobTests : GameTest
         menu.FowardSound();
         menu.BackSound();
         Assert.Equal(new[] { menu.forwardNoise, menu.backNoise }, menu.audioSource.playedClips);
-        menu.ChooseCharacter(Properties.Vincent);
         menu.GoToMainMenu();
         Step();
         Assert.Equal(Scenes.MainMenu, Engine.Scene);
 
-        Engine.LoadScene(Scenes.MultiMenu);
-        Find<MultiplayerMenu>().GoToArena(Scenes.Room);
-        Step(6);
-        Assert.Equal(Properties.Vincent, Mine().name);
+        Assert.Equal(Properties.Vincent, Enter(Properties.Vincent).name);
     }
 
     [Fact]
