@@ -116,7 +116,7 @@ public static class Program
         Say($"jump on the ground: velocity y {vy} -> {me.GetComponent<Rigidbody>().velocity.y}");
 
         int sent = PhotonNetwork.Sent.Count;
-        Tap(ui.AttackButton);
+        Click(ui.AttackButton);
         var hit = PhotonNetwork.Sent.Skip(sent).FirstOrDefault(s => s.method == "RecieveDamage");
         Say($"punch: Punching {me.GetComponent<Animator>().GetBool("Punching")}, hit {hit.view?.name} for {hit.args?[0]}, sound {me.GetComponent<AudioSource>().playedClips.Last().name}");
 
@@ -128,8 +128,10 @@ public static class Program
         Click(ui.BlockButton);
         before = me.health;
         FromRival(me, 15);
-        Say($"hit: health {before} -> {me.health}, bar {ui.bar.content.fillAmount:0.00}, red flash fades to {ui.redScreen.alpha}");
+        Say($"hit: health {before} -> {me.health}, bar {ui.bar.content.fillAmount:0.00}, red flash {ui.redScreen.alpha}");
 
+        Run(1);
+        Say($"a second later: red flash {ui.redScreen.alpha}");
         ui.CC("gg");
         ui.CC("");
         Say($"chat: {string.Join(" | ", ui.Chat.GetComponentsInChildren<Text>().Select(t => t.text))}");
@@ -144,7 +146,7 @@ public static class Program
         me = Mine();
         Say($"respawned {me.name}: health {me.health}, {Kills()}");
         sent = PhotonNetwork.Sent.Count;
-        Tap(ui.AttackButton);
+        Click(ui.AttackButton);
         Say($"punch after the respawn: {PhotonNetwork.Sent.Skip(sent).Count(s => s.method == "RecieveDamage")} hit(s) sent");
 
         // The other client reports each time that we killed it.
@@ -198,14 +200,6 @@ public static class Program
 
     /// <summary>A touch on the button, as the engine hands it on.</summary>
     static void Click(Button button) => button.OnPointerClick(new PointerEventData());
-
-    /// <summary>Two taps a frame apart: the first after a pause only primes the fire rate.</summary>
-    static void Tap(Button button)
-    {
-        Click(button);
-        Step();
-        Click(button);
-    }
 
     /// <summary>The finger moves by dx in each of the frames.</summary>
     static void Drag(Touchpad pad, float dx, int frames)

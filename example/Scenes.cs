@@ -27,16 +27,16 @@ public static class Scenes
         Engine.SceneLoaded += Build;
         foreach (var c in Characters)
         {
-            PhotonNetwork.Prefabs[c] = () => Character(c);
-            PhotonNetwork.Prefabs["DEAD" + c] = () => DeadBody(c);
-            PhotonNetwork.Prefabs[c + "SpawnParticles"] = () =>
+            Resources.Prefabs[c] = () => Character(c);
+            Resources.Prefabs["DEAD" + c] = () => DeadBody(c);
+            Resources.Prefabs[c + "SpawnParticles"] = () =>
             {
                 var g = Inactive(c + "SpawnParticles", typeof(PhotonView));
                 g.AddComponent<DestroyOverTime>().seconds = 2;
                 return g;
             };
         }
-        PhotonNetwork.Prefabs["ChatText"] = () => Inactive("ChatText", typeof(PhotonView), typeof(Text));
+        Resources.Prefabs["ChatText"] = () => Inactive("ChatText", typeof(PhotonView), typeof(Text));
     }
 
     public static void Build(string scene)

@@ -20,6 +20,13 @@ namespace ExitGames.Client.Photon
             get => TryGetValue(key, out var v) ? v : null;
             set => base[key] = value;
         }
+
+        /// <summary>Sets each key of the other table here, as a property update does: a null value deletes its key.</summary>
+        internal void Merge(Hashtable other)
+        {
+            foreach (var kv in other)
+                if (kv.Value == null) Remove(kv.Key); else base[kv.Key] = kv.Value;
+        }
     }
 }
 
@@ -54,10 +61,10 @@ public class PhotonPlayer
 
     public PhotonPlayer(int id, string name) { ID = id; this.name = name; }
 
-    /// <summary>Merges the keys, then tells every behaviour with OnPhotonPlayerPropertiesChanged.</summary>
+    /// <summary>Merges the keys (a null value deletes its key), then tells every behaviour with OnPhotonPlayerPropertiesChanged.</summary>
     public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet)
     {
-        foreach (var kv in propertiesToSet) customProperties[kv.Key] = kv.Value;
+        customProperties.Merge(propertiesToSet);
         Engine.Broadcast("OnPhotonPlayerPropertiesChanged", new object[] { this, propertiesToSet });
     }
 
@@ -71,10 +78,10 @@ public class Room
     public readonly ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
     public int playerCount => players.Count;
 
-    /// <summary>Merges the keys, then tells every behaviour with OnPhotonCustomRoomPropertiesChanged.</summary>
+    /// <summary>Merges the keys (a null value deletes its key), then tells every behaviour with OnPhotonCustomRoomPropertiesChanged.</summary>
     public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet)
     {
-        foreach (var kv in propertiesToSet) customProperties[kv.Key] = kv.Value;
+        customProperties.Merge(propertiesToSet);
         Engine.Broadcast("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
     }
 }
@@ -125,9 +132,6 @@ public static class PhotonNetwork
 
     /// <summary>Every RPC sent from this client: view, method, target (PhotonTargets or PhotonPlayer), arguments.</summary>
     public static readonly List<(PhotonView view, string method, object target, object[] args)> Sent = new List<(PhotonView, string, object, object[])>();
-    /// <summary>Builders of the prefabs by name; each returns the object inactive.</summary>
-    public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
-
     public static PhotonPlayer player => local;
     public static string playerName { get => local.name; set => local.name = value; }
     public static Room room { get; private set; }
@@ -196,10 +200,10 @@ public static class PhotonNetwork
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) =>
         InstantiateFor(local, prefabName, position, rotation);
 
-    /// <summary>Builds the prefab owned by that player: a view with a new id, then activation.</summary>
+    /// <summary>Builds the prefab from Resources, owned by that player: a view with a new id, then activation.</summary>
     public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
     {
-        var g = Prefabs[prefabName]();
+        var g = Resources.Prefabs[prefabName]();
         var view = g.GetComponent<PhotonView>() ?? g.AddComponent<PhotonView>();
         view.viewID = ++lastViewID;
         view.ownerId = owner.ID;

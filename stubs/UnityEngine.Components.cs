@@ -75,6 +75,14 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer { }
     public class MeshRenderer : Renderer { }
 
+    /// <summary>Draws a UI graphic; its alpha follows the last fade over that fade's time.</summary>
+    public class CanvasRenderer : Component
+    {
+        internal float from = 1, to = 1, start, duration;
+        public float GetAlpha() => duration <= 0 ? to : Mathf.Lerp(from, to, (Time.time - start) / duration);
+        public void SetAlpha(float alpha) { from = to = alpha; duration = 0; }
+    }
+
     /// <summary>An axis-aligned box of size around the transform's position plus center.</summary>
     public class Collider : Component
     {
@@ -196,9 +204,19 @@ namespace UnityEngine.UI
 
     public class Graphic : Behaviour
     {
-        /// <summary>The alpha of the last CrossFadeAlpha, as if the fade had run.</summary>
-        public float alpha { get; private set; } = 1;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => this.alpha = alpha;
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+        /// <summary>The alpha it is drawn with now.</summary>
+        public float alpha => canvasRenderer.GetAlpha();
+
+        /// <summary>A fade from the alpha now to the given one over the duration; it replaces a fade still running.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            var r = canvasRenderer;
+            r.from = r.GetAlpha();
+            r.to = alpha;
+            r.start = Time.time;
+            r.duration = duration;
+        }
     }
 
     public class Text : Graphic

@@ -54,7 +54,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
-        bool active = true;
+        internal bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
@@ -307,6 +307,14 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
         }
 
+        /// <summary>Takes the object and its children out of the scene.</summary>
+        internal static GameObject Unlist(GameObject g)
+        {
+            objects.Remove(g);
+            foreach (var child in g.transform.children) Unlist(child.gameObject);
+            return g;
+        }
+
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.activeInHierarchy).ToArray();
         static MonoBehaviour[] Behaviours() => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
         static bool Runs(MonoBehaviour m) => m.enabled && !m.destroyed && m.gameObject.activeInHierarchy;
@@ -445,6 +453,20 @@ namespace UnityEngine
         public static void LoadLevel(string name) => Engine.RequestScene(name);
     }
 
+    /// <summary>The prefabs by name, as the host registers them; each builder returns its object inactive.</summary>
+    public static class Resources
+    {
+        public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
+
+        /// <summary>The prefab as an asset: out of the scene, so never woken or found; Instantiate makes a live copy of it.</summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            var asset = Engine.Unlist(Prefabs[path]());
+            asset.active = true;
+            return asset as T;
+        }
+    }
+
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
@@ -475,6 +497,7 @@ namespace UnityEngine
     {
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Abs(float v) => Math.Abs(v);
         public static float Sign(float v) => v >= 0 ? 1 : -1;
         public static int FloorToInt(float v) => (int)Math.Floor(v);

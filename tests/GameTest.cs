@@ -84,6 +84,24 @@ public abstract class GameTest
     protected static void Hit(Player target, float damage, PhotonPlayer from) =>
         target.photonView.RPC("RecieveDamage", PhotonTargets.All, damage, from);
 
+    /// <summary>The local player's property changes as another client hears of them.</summary>
+    protected static List<Hashtable> Heard()
+    {
+        var heard = new List<Hashtable>();
+        new GameObject("OtherClient").AddComponent<OtherClient>().heard = heard;
+        return heard;
+    }
+
+    class OtherClient : MonoBehaviour
+    {
+        public List<Hashtable> heard;
+
+        void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps)
+        {
+            if (playerAndUpdatedProps[0] == PhotonNetwork.player) heard.Add((Hashtable)playerAndUpdatedProps[1]);
+        }
+    }
+
     protected static bool Sent(string method, object target = null) =>
         PhotonNetwork.Sent.Any(s => s.method == method && (target == null || Equals(s.target, target)));
 }

@@ -277,11 +277,26 @@ public class JobTests : GameTest
         Assert.True(Experience.LeveledUp);
 
         Run(6);
-        Assert.Equal(1, ui.blk.alpha);
         Assert.NotNull(PhotonNetwork.room);
         Run(1.1f);
         Assert.Null(PhotonNetwork.room);
+        Assert.Equal(1, ui.blk.alpha);
         Assert.Single(Vungle.PlayRequests);
+        Assert.Equal(Scenes.MultiMenu, Engine.Scene);
+    }
+
+    [Fact]
+    public void J12_MatchEndReachesAPlayerWaitingToRespawn()
+    {
+        var me = Enter(Properties.Jeff);
+        Hit(me, 200, Rival(new Vector3(5, 0, 5)));
+        Step();
+        PhotonNetwork.room.SetCustomProperties(new Hashtable { { "End", 1 } });
+        var ui = Find<UI>();
+        Assert.True(ui.EndScreen.activeSelf && Find<RoomManager>().standbyCam.activeSelf);
+        Assert.Equal(2, ui.NamePanel.childCount);
+        Run(7.1f);
+        Assert.Null(PhotonNetwork.room);
         Assert.Equal(Scenes.MultiMenu, Engine.Scene);
     }
 
@@ -390,8 +405,6 @@ public class JobTests : GameTest
         Rival(new Vector3(0, 0, 3));
         var attack = Find<UI>().AttackButton;
         Click(attack);
-        Step();
-        Click(attack);
         var hit = PhotonNetwork.Sent.Single(s => s.method == "RecieveDamage");
         Assert.Equal(Properties.ShadowEXE, hit.view.name);
         Assert.Equal(new object[] { 15f, PhotonNetwork.player }, hit.args);
@@ -430,6 +443,9 @@ public class JobTests : GameTest
         Hit(me, 25, rival);
         Assert.Equal(76, me.health);
         Assert.Equal(0.76f, ui.bar.content.fillAmount, 4);
+        Assert.Equal(1, ui.redScreen.alpha);
+        Run(1);
+        Assert.Equal(0, ui.redScreen.alpha);
         Assert.True(me.GetComponent<Animator>().GetBool("Hit"));
         Assert.Equal(me.AttackSound, me.GetComponent<AudioSource>().playedClips.Last());
         Click(ui.BlockButton);
@@ -467,10 +483,7 @@ public class JobTests : GameTest
         Assert.Equal(0, PhotonNetwork.player.customProperties["Kills"]);
         Assert.Equal(1, PhotonNetwork.player.customProperties["Deaths"]);
 
-        var attack = Find<UI>().AttackButton;
-        Click(attack);
-        Step();
-        Click(attack);
+        Click(Find<UI>().AttackButton);
         Assert.Single(PhotonNetwork.Sent, s => s.method == "RecieveDamage" && s.view.name == Properties.ShadowEXE);
     }
 
@@ -493,6 +506,7 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.Jeff);
         var ui = Find<UI>();
+        var heard = Heard();
         Click(ui.SpecialButton);
         Assert.False(me.tauntCam.activeSelf);
         EarnSpecial(me);
@@ -508,6 +522,7 @@ public class JobTests : GameTest
         Run(32);
         Assert.False(ui.JeffSpecialScreen.activeSelf);
         Assert.False(PhotonNetwork.player.customProperties.ContainsKey("Special"));
+        Assert.Contains(heard, h => h.ContainsKey("Special") && h["Special"] == null);
     }
 
     [Fact]
@@ -553,6 +568,7 @@ public class JobTests : GameTest
     {
         var me = Enter(Properties.Vincent);
         var vincent = me.GetComponent<Vincent>();
+        var heard = Heard();
         EarnSpecial(me);
         Click(Find<UI>().SpecialButton);
         Assert.True(Sent("VincentSpecial", PhotonTargets.AllBuffered));
@@ -562,6 +578,14 @@ public class JobTests : GameTest
         Run(30);
         Assert.False(vincent.Particles.activeSelf);
         Assert.All(vincent.body, b => Assert.True(b.activeSelf));
+        Assert.Contains(heard, h => h.ContainsKey("Special") && h["Special"] == null);
+
+        // A rival Vincent's special runs its timer here too, and leaves our own Special alone.
+        Rival(new Vector3(5, 0, 5), Properties.Vincent);
+        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", 1 } });
+        Object.FindObjectsOfType<Vincent>().Single(v => !v.photonView.isMine).photonView.RPC("VincentSpecial", PhotonTargets.All);
+        Run(32.2f);
+        Assert.True(PhotonNetwork.player.customProperties.ContainsKey("Special"));
     }
 
     [Fact]
@@ -614,8 +638,11 @@ public class JobTests : GameTest
         PhotonNetwork.playerName = "Wolf";
         Enter(Properties.Jeff);
         var ui = Find<UI>();
+        int ours = Object.FindObjectsOfType<PhotonView>().Count(v => v.ownerId == PhotonNetwork.player.ID);
         ui.chatField.text = "hello";
         ui.CC("hello");
+        // Each client adds the line itself: no object of ours, which every client would copy, is made for it.
+        Assert.Equal(ours, Object.FindObjectsOfType<PhotonView>().Count(v => v.ownerId == PhotonNetwork.player.ID));
         Assert.Equal("", ui.chatField.text);
         ui.chatField.text = "typing";
         ui.CC("");

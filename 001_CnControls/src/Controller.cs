@@ -155,7 +155,7 @@ public class Controller : Photon.MonoBehaviour
                 {
                     nextFireTime = Time.time - Time.deltaTime;
                 }
-                else if (Time.time > nextFireTime)
+                if (Time.time > nextFireTime)
                 {
                     Footstep();
                     nextFireTime = Time.time + Rate;
@@ -166,7 +166,7 @@ public class Controller : Photon.MonoBehaviour
                 {
                     nextFireTime = Time.time - Time.deltaTime;
                 }
-                else if(Time.time > nextFireTime)
+                if(Time.time > nextFireTime)
                 {
                     Footstep();
                     nextFireTime = Time.time + RunRate;

@@ -163,7 +163,8 @@ public class Player : Photon.MonoBehaviour {
         if (photonView.isMine) {
             if ((Time.time - fireRate) > nextFireTime) {
                 nextFireTime = Time.time - Time.deltaTime;
-            } else if (Time.time > nextFireTime) {
+            }
+            if (Time.time > nextFireTime) {
                 Fire(); //Fires
                 nextFireTime = Time.time + fireRate; //Sets the current time + fire rate time.
             }
@@ -355,7 +356,7 @@ public class Player : Photon.MonoBehaviour {
             customProps = new Hashtable { { "Kills", kills } };
             killer.SetCustomProperties(customProps);
             foreach (PhotonView view in FindObjectsOfType<PhotonView>()) {
-                if (view.ownerId == killerViewID) {
+                if (view.ownerId == killerViewID && view.GetComponent<Player>() != null) {
                     view.RPC("AddScoreText", PhotonPlayer.Find(killerViewID));
                 }
             }
@@ -394,7 +395,7 @@ public class Player : Photon.MonoBehaviour {
             }
         }
         if (PhotonNetwork.player.customProperties.ContainsKey("Special")) {
-            PhotonNetwork.player.customProperties.Remove("Special");
+            PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", null } });
         }
 
         //Disable Scripts and Activate Dead Character Script on spawned character
@@ -531,7 +532,7 @@ public class Player : Photon.MonoBehaviour {
                 StopCoroutine(Shrink());
                 ui.RunBttn.gameObject.SetActive(true);
                 damage = 15;
-                PhotonNetwork.player.customProperties.Remove("Special");
+                PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", null } });
             }
             transform.localScale = Vector3.Lerp(transform.localScale, BaseScale, 1f * Time.deltaTime); //Changes Player Scale
             yield return null;
@@ -544,7 +545,7 @@ public class Player : Photon.MonoBehaviour {
             ui.JeffSpecialScreen.SetActive(true);
             yield return new WaitForSeconds(35); //Waits 35 Seconds
             ui.JeffSpecialScreen.SetActive(false);
-            PhotonNetwork.player.customProperties.Remove("Special");
+            PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", null } });
         }
     }
 
@@ -568,7 +569,7 @@ public class Player : Photon.MonoBehaviour {
             }
         }
         HasSlenderSpecial = false;
-        PhotonNetwork.player.customProperties.Remove("Special");
+        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", null } });
     }
 
     private IEnumerator ShadowSpecial() {
@@ -591,7 +592,7 @@ public class Player : Photon.MonoBehaviour {
             }
         }
         HasShadowSpecial = false;
-        PhotonNetwork.player.customProperties.Remove("Special");
+        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", null } });
     }
 
     private IEnumerator SonicSpecial() {
@@ -618,7 +619,7 @@ public class Player : Photon.MonoBehaviour {
             }
         }
         HasSonicSpecial = false;
-        PhotonNetwork.player.customProperties.Remove("Special");
+        PhotonNetwork.player.SetCustomProperties(new Hashtable { { "Special", null } });
     }
 
     private void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps) {

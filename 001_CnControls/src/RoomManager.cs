@@ -170,6 +170,13 @@ public class RoomManager : Photon.MonoBehaviour {
 				
 			ui.UpdateCurrency ();
 
+			// The player's own object hands the end on; while it waits to respawn there is none.
+			if (ui.p == null) {
+				standbyCam.SetActive (true);
+				ui.EndScreen.SetActive (true);
+				StartCoroutine (End ());
+			}
+
 		} 
 
 	}
@@ -244,7 +251,7 @@ public class RoomManager : Photon.MonoBehaviour {
 
 			// Clears ST when the master is alone, so the next NewPlayer change sends OnSetup
 			// again.
-			PhotonNetwork.room.customProperties.Remove ("ST");
+			PhotonNetwork.room.SetCustomProperties (new ExitGames.Client.Photon.Hashtable { { "ST", null } });
 
 		}
 

@@ -45,7 +45,7 @@ public class UI : Photon.MonoBehaviour, UnityEngine.EventSystems.IEventSystemHan
     {
         if (!string.IsNullOrEmpty(msg))
         {
-            GameObject G = PhotonNetwork.Instantiate("ChatText", Chat.position, Quaternion.identity, 0);
+            GameObject G = Instantiate(Resources.Load<GameObject>("ChatText"), Chat.position, Quaternion.identity);
             G.transform.SetParent(Chat);
             G.transform.localScale = new Vector3(1,1,1);
             G.GetComponent<Text>().text = nm + ":" + msg;
@@ -120,7 +120,7 @@ public class UI : Photon.MonoBehaviour, UnityEngine.EventSystems.IEventSystemHan
     /// </summary>
     public void Fade()
     {
-        redScreen.CrossFadeAlpha(1, 0.01f, false);
+        redScreen.canvasRenderer.SetAlpha(1);
         redScreen.CrossFadeAlpha(0, 1, false);
     }
 

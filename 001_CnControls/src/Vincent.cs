@@ -93,7 +93,7 @@ public class Vincent : Photon.MonoBehaviour {
     
     /// <summary>
     /// The body is hidden after 2.2 s and particles show for 30 s before it is restored, about 32.2
-    /// s in all. "Special" is then removed from the local player's property table.
+    /// s in all. The owner's client then removes "Special" from its player's properties.
     /// </summary>
     IEnumerator X()
     {
@@ -109,6 +109,9 @@ public class Vincent : Photon.MonoBehaviour {
             g.SetActive(true);
         }
         Particles.SetActive(false);
-        PhotonNetwork.player.customProperties.Remove("Special");
+        if (photonView.isMine)
+        {
+            PhotonNetwork.player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Special", null } });
+        }
     }
 }
