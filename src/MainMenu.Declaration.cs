@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// This part has no members; the menu's members are in 002_part/src/MainMenu.cs.
+/// This part has no members; the menu's members are in MainMenu.cs.
 /// </summary>
 public partial class MainMenu : MonoBehaviour {
 }
