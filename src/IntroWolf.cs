@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang;
 
 
 /// <summary>
@@ -11,22 +10,14 @@ using Boo.Lang;
 [Serializable]
 public class IntroWolf : MonoBehaviour
 {
-	public IntroWolf()
-	{
-	}
-	
 	/// <summary>
 	/// Start runs as a coroutine because it returns IEnumerator, so the wait does not block the
 	/// frame.
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
-		yield return new WaitForSeconds((float)6);
+		yield return new WaitForSeconds(6);
 		Application.LoadLevel("MultiMenu");
-	}
-	
-	public virtual void Main()
-	{
 	}
 	
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 /// <summary>
@@ -451,10 +450,6 @@ public partial class MainMenu : MonoBehaviour
 			darkelfScreen = false;
 			jackScreen = false;
 		}
-	}
-	
-	public virtual void Main()
-	{
 	}
 	
 }

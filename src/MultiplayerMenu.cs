@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 /// <summary>
@@ -112,10 +111,6 @@ public class MultiplayerMenu : MonoBehaviour
 	public virtual void BackSound()
 	{
 		audioSource.PlayOneShot(backNoise);
-	}
-	
-	public virtual void Main()
-	{
 	}
 	
 }
