@@ -118,8 +118,7 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void GoToExtraScreen()
 	{
-		bool isActive = mainScreen == true;
-		if (isActive) {
+		if (mainScreen) {
 			// Clears every object in _ES before showing exGO. A null entry or a null array throws
 			// before any flag changes. The main panel object maGO is left active here.
 			foreach (GameObject value in _ES) {
@@ -147,8 +146,7 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void GoToCharacterScreen()
 	{
-		bool isActive = extraScreen == true;
-		if (isActive) {
+		if (extraScreen) {
 			foreach (GameObject value in _CHS) {
 				value.SetActive(false);
 			}
@@ -174,8 +172,7 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void GoToSlenderScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _SLS) {
 				value.SetActive(false);
 			}
@@ -199,8 +196,7 @@ public partial class MainMenu : MonoBehaviour
 	
 	public virtual void GoToJeffScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _JES) {
 				value.SetActive(false);
 			}
@@ -222,8 +218,7 @@ public partial class MainMenu : MonoBehaviour
 	
 	public virtual void GoToVincentScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _VIS) {
 				value.SetActive(false);
 			}
@@ -245,8 +240,7 @@ public partial class MainMenu : MonoBehaviour
 	
 	public virtual void GoToSonixScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _SOS) {
 				value.SetActive(false);
 			}
@@ -268,8 +262,7 @@ public partial class MainMenu : MonoBehaviour
 	
 	public virtual void GoToKnuxScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _KNS) {
 				value.SetActive(false);
 			}
@@ -291,8 +284,7 @@ public partial class MainMenu : MonoBehaviour
 	
 	public virtual void GoToShadowScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _SHS) {
 				value.SetActive(false);
 			}
@@ -317,8 +309,7 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void GoToElfScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _DAS) {
 				value.SetActive(false);
 			}
@@ -340,8 +331,7 @@ public partial class MainMenu : MonoBehaviour
 	
 	public virtual void GoToJackScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			foreach (GameObject value in _JAS) {
 				value.SetActive(false);
 			}
@@ -367,8 +357,7 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void LeaveExtraScreen()
 	{
-		bool isActive = extraScreen == true;
-		if (isActive) {
+		if (extraScreen) {
 			audioSource.PlayOneShot(backNoise);
 			maGO.SetActive(true);
 			exGO.SetActive(false);
@@ -391,8 +380,7 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void LeaveCharacterScreen()
 	{
-		bool isActive = characterScreen == true;
-		if (isActive) {
+		if (characterScreen) {
 			audioSource.PlayOneShot(backNoise);
 			exGO.SetActive(true);
 			chGO.SetActive(false);
@@ -416,18 +404,8 @@ public partial class MainMenu : MonoBehaviour
 	/// </summary>
 	public virtual void LeaveDescriptionsScreen()
 	{
-		bool onSlender = slenderScreen == true;
-		bool onJeff = jeffScreen == true;
-		bool onVincent = vincentScreen == true;
-		bool onSonix = sonixScreen == true;
-		bool onKnux = knuxScreen == true;
-		bool onShadow = shadowScreen == true;
-		bool onDarkelf = darkelfScreen == true;
-		bool onJack = jackScreen == true;
-		// If no detail flag is set, this is false and nothing plays or changes, even when detail
-		// objects are visible.
-		bool onDescription = onSlender || onJeff || onVincent || onSonix || onKnux || onShadow || onDarkelf || onJack;
-		if (onDescription) {
+		// If no detail flag is set, nothing plays or changes, even when detail objects are visible.
+		if (slenderScreen || jeffScreen || vincentScreen || sonixScreen || knuxScreen || shadowScreen || darkelfScreen || jackScreen) {
 			audioSource.PlayOneShot(backNoise);
 			chGO.SetActive(true);
 			slGO.SetActive(false);
