@@ -22,7 +22,7 @@ public class Controller : Photon.MonoBehaviour
     public float RunSpeed;
     public float Rate;
     public float RunRate;
-    float nextFireTime;
+    float nextFootstepTime;
 
     void Start()
 	{
@@ -49,7 +49,7 @@ public class Controller : Photon.MonoBehaviour
         {
             Vector3 vp = new Vector3(v.x, 0, v.y);
             Vector2 v2 = new Vector2(Mathf.Abs(v.x), Mathf.Abs(v.y));
-            FireRate();
+            FootstepRate();
             if (v2.y > v2.x)
             {
                 vp *= Speed * v2.y;
@@ -95,9 +95,8 @@ public class Controller : Photon.MonoBehaviour
             anim.SetBool("Idle", false);
             selfAnim.SetBool("Walk", true);
             selfAnim.SetBool("Idle", false);
-            Vector3 runVector = new Vector3(0, 0, RunSpeed);
-            myTransform.Translate(runVector);
-            FireRate();
+            myTransform.Translate(new Vector3(0, 0, RunSpeed));
+            FootstepRate();
 
         }else
         {
@@ -129,47 +128,44 @@ public class Controller : Photon.MonoBehaviour
     {
         if (isGrounded)
         {
-            Vector3 velocity = new Vector3(0, 7, 0);
             photonView.RPC("PlayTriggerAnimation", PhotonTargets.Others, jumpHash); // anim
             selfAnim.SetTrigger("Jump"); // anim
-            myRigidbody.velocity = velocity;
+            myRigidbody.velocity = new Vector3(0, 7, 0);
         }
     }
 
     public void Footstep()
     {
-        float pit = Random.Range(0.5f, 1.0f);
-        var sound = Sounds[Random.Range(0, Sounds.Length)];
-        a.pitch = pit;
-        a.PlayOneShot(sound);
+        a.pitch = Random.Range(0.5f, 1.0f);
+        a.PlayOneShot(Sounds[Random.Range(0, Sounds.Length)]);
     }
 
-    void FireRate()
+    void FootstepRate()
     {
 
         if (photonView.isMine)
         {
             if (!p.Running)
             {
-                if (Time.time - Rate > nextFireTime)
+                if (Time.time - Rate > nextFootstepTime)
                 {
-                    nextFireTime = Time.time - Time.deltaTime;
+                    nextFootstepTime = Time.time - Time.deltaTime;
                 }
-                if (Time.time > nextFireTime)
+                if (Time.time > nextFootstepTime)
                 {
                     Footstep();
-                    nextFireTime = Time.time + Rate;
+                    nextFootstepTime = Time.time + Rate;
                 }
             }else
             {
-                if (Time.time - RunRate > nextFireTime)
+                if (Time.time - RunRate > nextFootstepTime)
                 {
-                    nextFireTime = Time.time - Time.deltaTime;
+                    nextFootstepTime = Time.time - Time.deltaTime;
                 }
-                if(Time.time > nextFireTime)
+                if(Time.time > nextFootstepTime)
                 {
                     Footstep();
-                    nextFireTime = Time.time + RunRate;
+                    nextFootstepTime = Time.time + RunRate;
                 }
             }
         }

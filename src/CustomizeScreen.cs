@@ -78,16 +78,16 @@ public class CustomizeScreen : MonoBehaviour
         IAPManager.purchaseFailedEvent -= HandleFailedPurchase;
     }
 
-    public void Buy(string i)
+    public void Buy(string productId)
     {
-        IAPManager.PurchaseProduct(i);
+        IAPManager.PurchaseProduct(productId);
     }
 
-    public void Equip(string p)
+    public void Equip(string productId)
     {
-        if (DBManager.isPurchased(p))
+        if (DBManager.isPurchased(productId))
         {
-            switch (p)
+            switch (productId)
             {
                 case "SLRed":
                     ZPlayerPrefs.SetString("Slender", "Red");
@@ -185,9 +185,9 @@ public class CustomizeScreen : MonoBehaviour
 
     }
 
-    public void Default(string p)
+    public void Default(string character)
     {
-        ZPlayerPrefs.SetString(p, string.Empty);
+        ZPlayerPrefs.SetString(character, string.Empty);
     }
 
 }

@@ -16,7 +16,7 @@ public class DeadReplacement : Photon.MonoBehaviour
         if (photonView.isMine)
         {
             rm = FindObjectOfType<RoomManager>();
-            StartCoroutine(X());
+            StartCoroutine(RespawnAfterSeconds());
             anim.SetBool("Walking", false);
             anim.SetBool("Idle", false);
             photonView.RPC("PlayTriggerAnimation", PhotonTargets.AllBuffered);
@@ -47,7 +47,7 @@ public class DeadReplacement : Photon.MonoBehaviour
         }
     }
 
-    IEnumerator X()
+    IEnumerator RespawnAfterSeconds()
     {
         if(photonView.isMine)
         {

@@ -6,10 +6,10 @@ public class DestroyOverTime : Photon.MonoBehaviour {
     public float seconds;
 
 	void Start () {
-        StartCoroutine(X());
+        StartCoroutine(DestroyAfterSeconds());
 	}
 
-    IEnumerator X()
+    IEnumerator DestroyAfterSeconds()
     {
         yield return new WaitForSeconds(seconds);
         PhotonNetwork.Destroy(gameObject);

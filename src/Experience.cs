@@ -12,7 +12,7 @@ public class Experience : MonoBehaviour {
         {
             if (instance == null)
             {
-                instance = FindObjectOfType(typeof(Experience)) as Experience;
+                instance = FindObjectOfType<Experience>();
                 if (instance == null)
                 {
                     instance = new GameObject("Experience").AddComponent<Experience>();
@@ -51,35 +51,35 @@ public class Experience : MonoBehaviour {
         }
     }
 
-    public int KillExperience(int k)
+    public int KillExperience(int kills)
     {
         int exp = 0;
-        if (k > 0 && k <= 5)
+        if (kills > 0 && kills <= 5)
         {
             exp = 2;
-        }else if(k > 5 && k <= 10)
+        }else if(kills > 5 && kills <= 10)
         {
             exp = 3;
-        }else if(k > 10 && k <= 15)
+        }else if(kills > 10 && kills <= 15)
         {
             exp = 5;
-        }else if(k > 15 && k <= 20)
+        }else if(kills > 15 && kills <= 20)
         {
             exp = 8;
-        }else if(k > 20 && k <= 29)
+        }else if(kills > 20 && kills <= 29)
         {
             exp = 10;
-        }else if(k >= 30)
+        }else if(kills >= 30)
         {
             exp = 20;
         }
         return exp;
     }
 
-    public int MaxExperience(int l) {
+    public int MaxExperience(int level) {
 
         int maxExp = 0;
-        switch(l)
+        switch(level)
         {
             case 0:
                 maxExp = 30;

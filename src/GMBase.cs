@@ -21,9 +21,9 @@ public abstract class GMBASE : Photon.MonoBehaviour {
 
     protected void SetRoundStartTime()
     {
-        ExitGames.Client.Photon.Hashtable p = new ExitGames.Client.Photon.Hashtable();
-        p.Add("ST", PhotonNetwork.time);
-        PhotonNetwork.room.SetCustomProperties(p);
+        ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+        props.Add("ST", PhotonNetwork.time);
+        PhotonNetwork.room.SetCustomProperties(props);
         ended = false;
     }
 

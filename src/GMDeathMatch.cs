@@ -18,13 +18,13 @@ public class GMDeathMatch : GMBASE
     /// </summary>
     public override bool IsRoundFinished()
     {
-        double t = 0;
+        double timePassed = 0;
 
         if(PhotonNetwork.room != null && PhotonNetwork.room.customProperties.ContainsKey("ST"))
         {
-            t = PhotonNetwork.time - (double)PhotonNetwork.room.customProperties["ST"];
+            timePassed = PhotonNetwork.time - (double)PhotonNetwork.room.customProperties["ST"];
         }
 
-        return  (t >= TotalRoundTime);
+        return  (timePassed >= TotalRoundTime);
     }
 }

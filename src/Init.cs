@@ -18,10 +18,10 @@ public class Init : MonoBehaviour
 
         Ads.Configure("YOUR_ADCOLONY_APP_ID", options, zoneIds);
 
-        Ads.OnRequestInterstitial += (InterstitialAd ad_) =>
+        Ads.OnRequestInterstitial += (InterstitialAd ad) =>
         {
             Debug.Log("failed success ad");
-            Ad = ad_;
+            Ad = ad;
             Ads.ShowAd(Ad);
         };
 

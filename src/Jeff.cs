@@ -60,7 +60,7 @@ public class Jeff : Photon.MonoBehaviour {
     /// Only the owning client sends its saved colour. AllBuffered replays the call to players who
     /// join later; any other saved value sends nothing.
     /// </summary>
-    public void A()
+    public void SendSavedColor()
     {
         if (!photonView.isMine)
             return;

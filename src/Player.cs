@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
   
 public class Player : Photon.MonoBehaviour {
-    private Controller C;
+    private Controller controller;
     private RotateCamera rc;
     private Animator anim;
     private RoomManager rm;
@@ -29,9 +29,9 @@ public class Player : Photon.MonoBehaviour {
     public UI ui;
     [HideInInspector]
     public bool Attacking, Blocking, Running;
-    private float speed, Rspeed;
+    private float speed, runSpeed;
     private int killStreak = 0;
-    private string c;
+    private string character;
 
     public AudioSource Special;
     public AudioClip SpecialSound, SwingSound, AttackSound;
@@ -55,14 +55,14 @@ public class Player : Photon.MonoBehaviour {
 
     //Turns everything that we dont need on for the player.
     private void Start() {
-        c = ZPlayerPrefs.GetString("Character");
+        character = ZPlayerPrefs.GetString("Character");
         InitializeComponents();
     }
 
     private void InitializeComponents() {
         if (photonView.isMine) {
             ui = FindObjectOfType<UI>(); //Finds the UI script
-            C = GetComponent<Controller>();
+            controller = GetComponent<Controller>();
             rc = GetComponent<RotateCamera>();
             anim = GetComponent<Animator>();
             rm = FindObjectOfType<RoomManager>();
@@ -70,12 +70,12 @@ public class Player : Photon.MonoBehaviour {
             BigScale = BaseScale * 2;
             health = 100; //Base Health for all Characters
             killStreak = 0;
-            Rspeed = C.RunSpeed;
-            speed = C.Speed;
+            runSpeed = controller.RunSpeed;
+            speed = controller.Speed;
             cam.SetActive(true);
-            C.enabled = true;
+            controller.enabled = true;
             rc.enabled = true;
-            ui.p = this;
+            ui.player = this;
             ui.AttackButton.interactable = true;
             ui.ScoreText.text = PhotonNetwork.player.customProperties["Kills"].ToString();
             if (PlayerPrefs.GetFloat("Sensitivity") == 0) {
@@ -96,7 +96,7 @@ public class Player : Photon.MonoBehaviour {
             ui.RunBttn.gameObject.SetActive(true);
             rc.RotationSpeed = PlayerPrefs.GetFloat("Sensitivity");
             ui.slider.value = PlayerPrefs.GetFloat("Sensitivity");
-            PhotonNetwork.Instantiate(c + "SpawnParticles", transform.position,transform.rotation,0);
+            PhotonNetwork.Instantiate(character + "SpawnParticles", transform.position,transform.rotation,0);
 
             CheckPWRUPS();
         }
@@ -104,7 +104,7 @@ public class Player : Photon.MonoBehaviour {
 
     private void CheckPWRUPS() {
         if (rm.hasDEF) {
-            switch (c) {
+            switch (character) {
                 case "Jeff":
                     Defense = 3;
                     break;
@@ -144,12 +144,12 @@ public class Player : Photon.MonoBehaviour {
             anim.SetBool("Idle", false);
             anim.SetBool("Blocking", true);
             ui.AttackButton.interactable = false;
-            C.enabled = false;
+            controller.enabled = false;
         } else {
             selfAnim.SetBool("Blocking", false);
             anim.SetBool("Blocking", false);
             ui.AttackButton.interactable = true;
-            C.enabled = true;
+            controller.enabled = true;
         }
     }
 
@@ -187,24 +187,24 @@ public class Player : Photon.MonoBehaviour {
         photonView.RPC("PlaySound", PhotonTargets.All, new object[] { 2f, Random.Range(.5f, 1) });
     }
 
-    public void EquipItem(string cc) {
+    public void EquipItem(string characterName) {
         if (photonView.isMine) {
-            switch (cc) {
+            switch (characterName) {
                 case "Slender":
                     GetComponent<Slender>().enabled = true;
-                    GetComponent<Slender>().A();
+                    GetComponent<Slender>().SendSavedColor();
                     break;
                 case "Jeff":
                     GetComponent<Jeff>().enabled = true;
-                    GetComponent<Jeff>().A();
+                    GetComponent<Jeff>().SendSavedColor();
                     break;
                 case "Vincent":
                     GetComponent<Vincent>().enabled = true;
-                    GetComponent<Vincent>().A();
+                    GetComponent<Vincent>().SendSavedColor();
                     break;
                 case "Sonic.EXE":
                     GetComponent<Sonic>().enabled = true;
-                    GetComponent<Sonic>().A();
+                    GetComponent<Sonic>().SendSavedColor();
                     break;
             }
         }
@@ -218,36 +218,28 @@ public class Player : Photon.MonoBehaviour {
                     if (suspect.customProperties.ContainsKey("Special")) {
                         switch (Defense) {
                             case 2:
-                                float def2 = dmg - 1;
-                                health = health - def2;
+                                health -= dmg - 1;
                                 break;
                             case 3:
-                                float def3 = dmg - 2;
-                                health = health - def3;
+                                health -= dmg - 2;
                                 break;
                             case 4:
-                                float def4 = dmg - 3;
-                                health = health - def4;
+                                health -= dmg - 3;
                                 break;
                             case 5:
-                                float def5 = dmg - 4;
-                                health = health - def5;
+                                health -= dmg - 4;
                                 break;
                             case 6:
-                                float def6 = dmg - 5;
-                                health = health - def6;
+                                health -= dmg - 5;
                                 break;
                             case 7:
-                                float def7 = dmg - 6;
-                                health = health - def7;
+                                health -= dmg - 6;
                                 break;
                             case 8:
-                                float def8 = dmg - 7;
-                                health = health - def8;
+                                health -= dmg - 7;
                                 break;
                             case 9:
-                                float def9 = dmg - 8;
-                                health = health - def9;
+                                health -= dmg - 8;
                                 break;
                         }
                         CurrentVal = health;
@@ -262,36 +254,28 @@ public class Player : Photon.MonoBehaviour {
                 } else {
                     switch (Defense) { 
                         case 2:
-                            float def2 = dmg - 1;
-                            health = health - def2;
+                            health -= dmg - 1;
                             break;
                         case 3:
-                            float def3 = dmg - 2;
-                            health = health - def3;
+                            health -= dmg - 2;
                             break;
                         case 4:
-                            float def4 = dmg - 3;
-                            health = health - def4;
+                            health -= dmg - 3;
                             break;
                         case 5:
-                            float def5 = dmg - 4;
-                            health = health - def5;
+                            health -= dmg - 4;
                             break;
                         case 6:
-                            float def6 = dmg - 5;
-                            health = health - def6;
+                            health -= dmg - 5;
                             break;
                         case 7:
-                            float def7 = dmg - 6;
-                            health = health - def7;
+                            health -= dmg - 6;
                             break;
                         case 8:
-                            float def8 = dmg - 7;
-                            health = health - def8;
+                            health -= dmg - 7;
                             break;
                         case 9:
-                            float def9 = dmg - 8;
-                            health = health - def9;
+                            health -= dmg - 8;
                             break;
                     }
                     CurrentVal = health;
@@ -320,8 +304,8 @@ public class Player : Photon.MonoBehaviour {
         ui.ScoreText.text = PhotonNetwork.player.customProperties["Kills"].ToString();
         ui.KillPoint.SetActive(false);
         ui.KillPoint.SetActive(true);
-        int a = ZPlayerPrefs.GetInt(c + "Kills");
-        ZPlayerPrefs.SetInt(c + "Kills", a + 1);
+        int kills = ZPlayerPrefs.GetInt(character + "Kills");
+        ZPlayerPrefs.SetInt(character + "Kills", kills + 1);
         if (killStreak % 3 == 0) {
             ui.SpecialButton.transform.parent.gameObject.SetActive(true); //Each third kill of one life earns the special
         }
@@ -334,9 +318,9 @@ public class Player : Photon.MonoBehaviour {
     }
 
     [PunRPC]
-    private void PlaySound(float i,float p) {
-        GetComponent<AudioSource>().volume = p;
-        if (i == 1) {
+    private void PlaySound(float sound,float volume) {
+        GetComponent<AudioSource>().volume = volume;
+        if (sound == 1) {
             GetComponent<AudioSource>().PlayOneShot(AttackSound);
         } else {
             GetComponent<AudioSource>().PlayOneShot(SwingSound);
@@ -345,7 +329,7 @@ public class Player : Photon.MonoBehaviour {
 
     public void Die(PhotonPlayer killer) {
         //Add 1 to own death count and to the killer's kills
-        int killerViewID = killer.ID;
+        int killerID = killer.ID;
         int deaths = (int)PhotonNetwork.player.customProperties["Deaths"];
         deaths += 1;
         Hashtable customProps = new Hashtable { { "Deaths", deaths } };
@@ -356,8 +340,8 @@ public class Player : Photon.MonoBehaviour {
             customProps = new Hashtable { { "Kills", kills } };
             killer.SetCustomProperties(customProps);
             foreach (PhotonView view in FindObjectsOfType<PhotonView>()) {
-                if (view.ownerId == killerViewID && view.GetComponent<Player>() != null) {
-                    view.RPC("AddScoreText", PhotonPlayer.Find(killerViewID));
+                if (view.ownerId == killerID && view.GetComponent<Player>() != null) {
+                    view.RPC("AddScoreText", PhotonPlayer.Find(killerID));
                 }
             }
         }
@@ -377,9 +361,9 @@ public class Player : Photon.MonoBehaviour {
         if (HasShadowSpecial) {
             foreach (var item in PhotonNetwork.playerList) {
                 if (item != PhotonNetwork.player) {
-                    int slender = (int)item.customProperties["ShadowSpecial"];
-                    slender -= 1;
-                    customProps = new Hashtable { { "ShadowSpecial", slender } };
+                    int shadow = (int)item.customProperties["ShadowSpecial"];
+                    shadow -= 1;
+                    customProps = new Hashtable { { "ShadowSpecial", shadow } };
                     item.SetCustomProperties(customProps);
                 }
             }
@@ -387,9 +371,9 @@ public class Player : Photon.MonoBehaviour {
         if (HasSonicSpecial) {
             foreach (var item in PhotonNetwork.playerList) {
                 if (item != PhotonNetwork.player) {
-                    int slender = (int)item.customProperties["SonicSpecial"];
-                    slender -= 1;
-                    customProps = new Hashtable { { "SonicSpecial", slender } };
+                    int sonic = (int)item.customProperties["SonicSpecial"];
+                    sonic -= 1;
+                    customProps = new Hashtable { { "SonicSpecial", sonic } };
                     item.SetCustomProperties(customProps);
                 }
             }
@@ -399,24 +383,24 @@ public class Player : Photon.MonoBehaviour {
         }
 
         //Disable Scripts and Activate Dead Character Script on spawned character
-        var g = PhotonNetwork.Instantiate("DEAD" + c, transform.position, transform.rotation, 0);
+        var body = PhotonNetwork.Instantiate("DEAD" + character, transform.position, transform.rotation, 0);
         if (photonView.isMine) {
-            switch (c) {
+            switch (character) {
                 case "Slender":
-                    g.GetComponent<Slender>().enabled = true;
-                    g.GetComponent<Slender>().A();
+                    body.GetComponent<Slender>().enabled = true;
+                    body.GetComponent<Slender>().SendSavedColor();
                     break;
                 case "Jeff":
-                    g.GetComponent<Jeff>().enabled = true;
-                    g.GetComponent<Jeff>().A();
+                    body.GetComponent<Jeff>().enabled = true;
+                    body.GetComponent<Jeff>().SendSavedColor();
                     break;
                 case "Vincent":
-                    g.GetComponent<Vincent>().enabled = true;
-                    g.GetComponent<Vincent>().A();
+                    body.GetComponent<Vincent>().enabled = true;
+                    body.GetComponent<Vincent>().SendSavedColor();
                     break;
                 case "Sonic.EXE":
-                    g.GetComponent<Sonic>().enabled = true;
-                    g.GetComponent<Sonic>().A();
+                    body.GetComponent<Sonic>().enabled = true;
+                    body.GetComponent<Sonic>().SendSavedColor();
                     break;
             }
         }
@@ -425,7 +409,7 @@ public class Player : Photon.MonoBehaviour {
 
     //Checks what character the player has and does special accordingly
     private void CheckCharacter() {
-        switch (c) {
+        switch (character) {
             case "Knuckles.EXE":
                 StartCoroutine(Grow());
                 break;
@@ -597,8 +581,8 @@ public class Player : Photon.MonoBehaviour {
 
     private IEnumerator SonicSpecial() {
         HasSonicSpecial = true;
-        C.Speed *= 1.5f;
-        C.RunSpeed *= 1.3f;
+        controller.Speed *= 1.5f;
+        controller.RunSpeed *= 1.3f;
         foreach (var item in PhotonNetwork.playerList) {
             if (item != PhotonNetwork.player) {
                 int sonic = (int)item.customProperties["SonicSpecial"];
@@ -608,8 +592,8 @@ public class Player : Photon.MonoBehaviour {
             }
         }
         yield return new WaitForSeconds(30);
-        C.Speed = speed;
-        C.RunSpeed = Rspeed;
+        controller.Speed = speed;
+        controller.RunSpeed = runSpeed;
         foreach (var item in PhotonNetwork.playerList) {
             if (item != PhotonNetwork.player) {
                 int sonic = (int)item.customProperties["SonicSpecial"];
@@ -650,11 +634,11 @@ public class Player : Photon.MonoBehaviour {
             if (props.ContainsKey("SonicSpecial") && photonView.isMine) {
                 int i = (int)player.customProperties["SonicSpecial"];
                 if (i > 0) {
-                    C.Speed = speed / 2;
-                    C.RunSpeed = Rspeed / 2;
+                    controller.Speed = speed / 2;
+                    controller.RunSpeed = runSpeed / 2;
                 } else {
-                    C.Speed = speed;
-                    C.RunSpeed = Rspeed;
+                    controller.Speed = speed;
+                    controller.RunSpeed = runSpeed;
                 }
             }
         }

@@ -19,18 +19,18 @@ public class RoomManager : Photon.MonoBehaviour {
 	public Transform[] SpawnSpots;
 
 	[HideInInspector]
-	public bool hasDMG = new bool();
+	public bool hasDMG;
 	[HideInInspector]
-	public bool hasDEF = new bool();
+	public bool hasDEF;
 	[HideInInspector]
-	public bool hasHEALTH = new bool();
+	public bool hasHEALTH;
 
 	UI ui;
-	string c;
+	string character;
 
 	void Start () {
 
-		c = ZPlayerPrefs.GetString ("Character");
+		character = ZPlayerPrefs.GetString ("Character");
 			
 		ui = FindObjectOfType<UI> ();
 		ui.redScreen.CrossFadeAlpha (0.0f, 0.01f, false);
@@ -106,13 +106,13 @@ public class RoomManager : Photon.MonoBehaviour {
 		// The integer Random.Range excludes the max, so any index from 0 to Length-1 can be
 		// picked; an empty array throws.
 		Transform loc = SpawnSpots [Random.Range (0, SpawnSpots.Length)];
-		GameObject v = PhotonNetwork.Instantiate (c, loc.position, loc.rotation, 0);
-		Player player = v.GetComponent<Player>();
+		GameObject spawned = PhotonNetwork.Instantiate (character, loc.position, loc.rotation, 0);
+		Player player = spawned.GetComponent<Player>();
 		player.enabled = true;
 
 		//equip 
-		player.EquipItem (c);
-		v.name = c;
+		player.EquipItem (character);
+		spawned.name = character;
 
 		// Only t == 1 resets Kills and Deaths to 0 and raises NewPlayer; any other value respawns
 		// and keeps the counts.
@@ -171,7 +171,7 @@ public class RoomManager : Photon.MonoBehaviour {
 			ui.UpdateCurrency ();
 
 			// The player's own object hands the end on; while it waits to respawn there is none.
-			if (ui.p == null) {
+			if (ui.player == null) {
 				standbyCam.SetActive (true);
 				ui.EndScreen.SetActive (true);
 				StartCoroutine (End ());
@@ -192,7 +192,7 @@ public class RoomManager : Photon.MonoBehaviour {
 			GameObject SpawnedPanel = Instantiate (PlayerIDPanel, Vector3.zero, Quaternion.identity);
 			Text playerID = SpawnedPanel.transform.FindChild ("Id").GetComponent<Text> ();
 			SpawnedPanel.transform.SetParent (ui.NamePanel);
-			SpawnedPanel.transform.localScale = new Vector3 (1, 1, 1);
+			SpawnedPanel.transform.localScale = Vector3.one;
 			SpawnedPanel.GetComponent<RectTransform>().localRotation = Quaternion.identity;
 			SpawnedPanel.GetComponent<RectTransform>().localPosition = Vector3.zero;
 
@@ -258,18 +258,18 @@ public class RoomManager : Photon.MonoBehaviour {
 	}
 
 	[PunRPC]
-	void ShowNewPlayer(string n){
+	void ShowNewPlayer(string playerName){
 
 		// Turning the panel off first re-enables it even when already shown.
 		JoinedPanel.SetActive (false);
 		JoinedPanel.SetActive (true);
-		ui.NewPlayerText.text = n;
+		ui.NewPlayerText.text = playerName;
 		// Each notice starts its own timer, so an earlier timer can hide a later notice early.
-		StartCoroutine (T ());
+		StartCoroutine (HideJoinedPanel ());
 
 	}
 
-	IEnumerator T(){
+	IEnumerator HideJoinedPanel(){
 		yield return new WaitForSeconds (6.0f);
 		JoinedPanel.SetActive (false);
 	}

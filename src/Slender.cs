@@ -13,7 +13,7 @@ public class Slender : Photon.MonoBehaviour {
     /// who join later get the colour too. A missing or unknown choice sends nothing, so the default
     /// materials stay.
     /// </summary>
-    public void A()
+    public void SendSavedColor()
     {
         if (photonView.isMine)
         {

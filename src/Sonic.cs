@@ -171,7 +171,7 @@ public class Sonic : Photon.MonoBehaviour {
     /// Only the owner broadcasts; AllBuffered also reaches players who join later. The choice is
     /// saved under "Sonic.EXE", and any value other than Red, Black or Green sends nothing.
     /// </summary>
-    public void A()
+    public void SendSavedColor()
     {
         if (photonView.isMine)
         {

@@ -10,10 +10,10 @@ public class SpecialSound : MonoBehaviour {
     /// </summary>
     private void OnEnable()
     {
-        StartCoroutine(T());
+        StartCoroutine(SwitchOffAfterTime());
     }
 
-    IEnumerator T()
+    IEnumerator SwitchOffAfterTime()
     {
         yield return new WaitForSeconds(time);
         gameObject.SetActive(false);

@@ -9,7 +9,7 @@ public class UI : Photon.MonoBehaviour, UnityEngine.EventSystems.IEventSystemHan
     [HideInInspector]
     public BarScript bar;
     [HideInInspector]
-    public Player p;
+    public Player player;
     RoomManager rm;
     public PhotonView pv;
     public Slider slider;
@@ -41,14 +41,14 @@ public class UI : Photon.MonoBehaviour, UnityEngine.EventSystems.IEventSystemHan
     /// clears its own input field.
     /// </summary>
     [PunRPC]
-    void ChatSend(string msg, string nm)
+    void ChatSend(string msg, string playerName)
     {
         if (!string.IsNullOrEmpty(msg))
         {
-            GameObject G = Instantiate(Resources.Load<GameObject>("ChatText"), Chat.position, Quaternion.identity);
-            G.transform.SetParent(Chat);
-            G.transform.localScale = new Vector3(1,1,1);
-            G.GetComponent<Text>().text = nm + ":" + msg;
+            GameObject line = Instantiate(Resources.Load<GameObject>("ChatText"), Chat.position, Quaternion.identity);
+            line.transform.SetParent(Chat);
+            line.transform.localScale = Vector3.one;
+            line.GetComponent<Text>().text = playerName + ":" + msg;
             chatField.text = string.Empty;
         }
     }
@@ -102,12 +102,12 @@ public class UI : Photon.MonoBehaviour, UnityEngine.EventSystems.IEventSystemHan
 
     public void Run(UnityEngine.EventSystems.BaseEventData b)
     {
-        p.Running = true; JoystickScreen.SetActive(false);
+        player.Running = true; JoystickScreen.SetActive(false);
     }
 
     public void NotRun(UnityEngine.EventSystems.BaseEventData b)
     {
-        p.Running = false; JoystickScreen.SetActive(true);
+        player.Running = false; JoystickScreen.SetActive(true);
     }
 
     public void CC(string msg)

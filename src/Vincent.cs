@@ -15,7 +15,7 @@ public class Vincent : Photon.MonoBehaviour {
     /// Same buffered broadcast as the other characters, but the saved "Black" choice maps to the
     /// grey material.
     /// </summary>
-    public void A()
+    public void SendSavedColor()
     {
         if (photonView.isMine)
         {
@@ -88,14 +88,14 @@ public class Vincent : Photon.MonoBehaviour {
     [PunRPC]
     void VincentSpecial()
     {
-        StartCoroutine(X());
+        StartCoroutine(HideBodyBehindParticles());
     }
     
     /// <summary>
     /// The body is hidden after 2.2 s and particles show for 30 s before it is restored, about 32.2
     /// s in all. The owner's client then removes "Special" from its player's properties.
     /// </summary>
-    IEnumerator X()
+    IEnumerator HideBodyBehindParticles()
     {
         yield return new WaitForSeconds(2.2f);
         foreach(GameObject g in body)

@@ -46,7 +46,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
-        public static Object FindObjectOfType(Type t) => Engine.Live().SelectMany(g => g.components).FirstOrDefault(t.IsInstanceOfType);
         public static T[] FindObjectsOfType<T>() => Engine.Live().SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 

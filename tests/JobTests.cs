@@ -627,7 +627,7 @@ public class JobTests : GameTest
 
         var dead = PhotonNetwork.Instantiate("DEAD" + Properties.SonicEXE, Vector3.zero, Quaternion.identity, 0).GetComponent<Sonic>();
         ZPlayerPrefs.SetString("Sonic.EXE", "Black");
-        dead.A();
+        dead.SendSavedColor();
         Assert.Same(dead.black, dead.MAT.materials[3]);
         Assert.Null(dead.Larm.material);
     }
